@@ -1,0 +1,10 @@
+using Pelnelin;
+using UnityEngine;
+
+public class AdsManager : DalAdsManager<AdsManager> {
+
+    public override DalAdAdapter InitializeAdapter()
+    {
+        return new AdmostAdapter();
+    }
+}
