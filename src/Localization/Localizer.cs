@@ -21,7 +21,7 @@ public class Localizer : UnitySingleton<Localizer>
     public const string Arabic = "ar";
     public const string Russian = "ru";
 
-    public static string GetText(string textId, string[] parameters = null)
+    public static string GetText(string textId, params string[] parameters)
     {
         if (Instance.lookUp == null) Load();
         string text = string.Empty;

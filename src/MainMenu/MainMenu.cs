@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using Pelnelin;
+using GroupId = ShapeGroup.Id;
 
 public class MainMenu : MonoBehaviour
 {

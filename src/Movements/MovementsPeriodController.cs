@@ -1,5 +1,5 @@
 using UnityEngine;
-using Dalak;
+using Pelnelin;
 
 [UnitySingleton(UnitySingletonAttribute.Type.CreateOnNewGameObject, true)]
 public class MovementsPeriodController : UnitySingleton<MovementsPeriodController>

@@ -8,7 +8,8 @@ public class ShapeGroup
         Default,
         Group1,
         Group2,
-        Group3
+        Group3,
+        Decor
     }
 
 

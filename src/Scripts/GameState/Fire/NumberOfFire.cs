@@ -1,5 +1,5 @@
 using UnityEngine;
-using Dalak;
+using Pelnelin;
 
 public class NumberOfFire : MonoBehaviour
 {

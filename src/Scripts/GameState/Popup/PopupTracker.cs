@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Dalak;
+using Pelnelin;
 
 public class PopupTracker: MonoBehaviour
 {

@@ -21,7 +21,7 @@ public class Preload : MonoBehaviour
 
 	void Awake()
 	{
-		Dalak.DalDay.Init();
+		Pelnelin.DalDay.Init();
 
 		DataManager.Load();
 		SetupABTest();

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Dalak;
+using Pelnelin;
 
 public class RateUsPopup : MonoBehaviour
 {

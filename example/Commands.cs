@@ -1,0 +1,232 @@
+using System;
+using System.Globalization;
+using System.IO;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+// The host's script: one command a line, played as the player's input between frames (see README).
+public static class Commands
+{
+    // Plays every line of the script, then quits (unless a quit command ended it first).
+    public static void RunScript(TextReader script)
+    {
+        string line;
+        while ((line = script.ReadLine()) != null)
+        {
+            if (!Execute(line))
+            {
+                return;
+            }
+            if (Host.QuitRequested)
+            {
+                break;
+            }
+        }
+        Execute("quit");
+    }
+
+    // Runs one line; false after quit. A bad line or a game exception is printed, and the script goes on.
+    public static bool Execute(string line)
+    {
+        int comment = line.IndexOf('#');
+        if (comment >= 0)
+        {
+            line = line.Substring(0, comment);
+        }
+        string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return true;
+        }
+        try
+        {
+            switch (words[0])
+            {
+                case "tap":
+                    Tap(ToScreen(words));
+                    break;
+                case "down":
+                    Host.SetMousePosition(ToScreen(words));
+                    Host.MouseDown();
+                    Host.Frame();
+                    break;
+                case "move":
+                    Host.SetMousePosition(ToScreen(words));
+                    Host.Frame();
+                    break;
+                case "up":
+                    Host.MouseUp();
+                    Host.Frame();
+                    break;
+                case "click":
+                    Click(line.Trim().Substring(5).Trim());
+                    break;
+                case "key":
+                    Host.PressKey(Enum.Parse<KeyCode>(words[1], true));
+                    Host.Frame();
+                    break;
+                case "wait":
+                    Host.Run(Number(words[1]));
+                    break;
+                case "pause":
+                case "resume":
+                    Host.ApplicationPause(words[0] == "pause");
+                    Host.Frame();
+                    break;
+                case "screen":
+                    PrintScreen();
+                    break;
+                case "quit":
+                    Host.ApplicationQuit();
+                    return false;
+                default:
+                    Host.Log.WriteLine("unknown command: " + line.Trim());
+                    break;
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        {
+            Host.Log.WriteLine("bad command: " + line.Trim());
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
+        return true;
+    }
+
+    static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+
+    // The screen point of the world point X Y (words 1 and 2) on the main camera.
+    static Vector2 ToScreen(string[] words)
+    {
+        Vector3 world = new Vector3(Number(words[1]), Number(words[2]), 0f);
+        return Camera.main.WorldToScreenPoint(world);
+    }
+
+    // A touch: UI click handlers under the point first, then the mouse down for a frame and up the next.
+    static void Tap(Vector2 screen)
+    {
+        Host.SetMousePosition(screen);
+        EventSystem.ExecuteClick(screen);
+        Host.MouseDown();
+        Host.Frame();
+        Host.MouseUp();
+        Host.Frame();
+    }
+
+    static void Click(string name)
+    {
+        foreach (Button button in Object.FindObjectsOfType<Button>())
+        {
+            if (button.name == name && button.gameObject.activeInHierarchy && button.enabled && button.IsInteractable())
+            {
+                try
+                {
+                    button.onClick.Invoke();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+                Host.Frame();
+                return;
+            }
+        }
+        Host.Log.WriteLine("click: no active button " + name);
+    }
+
+    // The active scene, its shown texts (TMP links with the world point to tap) and its shown buttons.
+    static void PrintScreen()
+    {
+        TextWriter log = Host.Log;
+        log.WriteLine("== scene: " + SceneManager.GetActiveScene().name);
+        foreach (Graphic graphic in Object.FindObjectsOfType<Graphic>())
+        {
+            if (!graphic.isActiveAndEnabled || !Shown(graphic.transform))
+            {
+                continue;
+            }
+            if (graphic is Text text)
+            {
+                log.WriteLine(text.name + ": " + Escape(text.text));
+            }
+            else if (graphic is TMP_Text tmp)
+            {
+                log.WriteLine(tmp.name + ": " + Escape(tmp.text));
+                PrintLinks(tmp);
+            }
+        }
+        foreach (Button button in Object.FindObjectsOfType<Button>())
+        {
+            if (button.isActiveAndEnabled && Shown(button.transform))
+            {
+                log.WriteLine("[button] " + button.name);
+            }
+        }
+    }
+
+    // False under a disabled Canvas (not drawn).
+    static bool Shown(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            Canvas canvas = t.GetComponent<Canvas>();
+            if (canvas != null && !canvas.enabled)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    static string Escape(string s)
+    {
+        return (s ?? "").Replace("\r", "").Replace("\n", "\\n");
+    }
+
+    // Each link's middle character as a world point: the characters lie in one line across the text's rect
+    // (as TMP_TextUtilities lays them out), in pixels on an overlay canvas.
+    static void PrintLinks(TMP_Text tmp)
+    {
+        TMP_TextInfo info = tmp.textInfo;
+        Camera camera = Camera.main;
+        if (info.linkCount == 0 || info.characterCount == 0 || tmp.rectTransform == null || camera == null)
+        {
+            return;
+        }
+        Canvas canvas = tmp.canvas;
+        bool overlay = canvas == null || canvas.rootCanvas.renderMode == RenderMode.ScreenSpaceOverlay;
+        Vector3[] corners = new Vector3[4];
+        tmp.rectTransform.GetWorldCorners(corners);
+        float xMin = float.MaxValue, xMax = float.MinValue, yMin = float.MaxValue, yMax = float.MinValue;
+        foreach (Vector3 corner in corners)
+        {
+            Vector3 p = overlay ? corner : camera.WorldToScreenPoint(corner);
+            xMin = Mathf.Min(xMin, p.x);
+            xMax = Mathf.Max(xMax, p.x);
+            yMin = Mathf.Min(yMin, p.y);
+            yMax = Mathf.Max(yMax, p.y);
+        }
+        for (int i = 0; i < info.linkCount; i++)
+        {
+            TMP_LinkInfo link = info.linkInfo[i];
+            float middle = link.linkTextfirstCharacterIndex + link.linkTextLength / 2 + 0.5f;
+            float x = xMin + middle / info.characterCount * (xMax - xMin);
+            Vector3 world = camera.ScreenToWorldPoint(new Vector3(x, (yMin + yMax) * 0.5f, 0f));
+            Host.Log.WriteLine("[link " + link.GetLinkID() + " @ " + Format(world.x) + "," + Format(world.y) + "]");
+        }
+    }
+
+    static string Format(float value)
+    {
+        return value.ToString("0.###", CultureInfo.InvariantCulture);
+    }
+}

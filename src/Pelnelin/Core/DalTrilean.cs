@@ -1,0 +1,10 @@
+namespace Pelnelin
+{
+    // A bool that may not have been set yet.
+    public enum DalTrilean
+    {
+        NotChanged,
+        True,
+        False
+    }
+}

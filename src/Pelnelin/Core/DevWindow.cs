@@ -1,0 +1,42 @@
+using System.Collections;
+using UnityEngine;
+
+namespace Pelnelin
+{
+    // Developer shortcuts on the main menu (development builds only).
+    public static class DevWindow
+    {
+        private const KeyCode SolverKey = KeyCode.S;
+
+        // Started by the main menu; ends with it. S opens the player's level and runs the LevelSolver on it.
+        public static IEnumerator CheckDevMode()
+        {
+            if (!Debug.isDebugBuild)
+            {
+                yield break;
+            }
+
+            while (!Input.GetKeyDown(SolverKey))
+            {
+                yield return null;
+            }
+
+            // The main menu goes away with the transition, so the rest runs on the hidden runner.
+            DalCoroutines.Runner.StartCoroutine(OpenLevelAndSolve(DataManager.Data.lastLevel));
+        }
+
+        private static IEnumerator OpenLevelAndSolve(int levelNo)
+        {
+            Debug.Log("DevWindow: solving level " + levelNo);
+            CustomSceneManager.DoTransition(new TransitionInfo(TransitionInfo.Direction.LeftToRight,
+                                                               CustomSceneManager.CurrentScene,
+                                                               CustomSceneManager.GameScene,
+                                                               levelNo));
+            while (CustomSceneManager.TransitionFlag)
+            {
+                yield return null;
+            }
+            LevelSolver.TouchInstance();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for GameAnalyticsSDK.GAResourceFlowType (GameAnalytics Unity SDK, not available here).
+namespace GameAnalyticsSDK
+{
+    public enum GAResourceFlowType
+    {
+        Source = 1,
+        Sink = 2
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Unity IAP's PurchaseEventArgs (Unity IAP, not available here).
+namespace UnityEngine.Purchasing
+{
+    public class PurchaseEventArgs
+    {
+        public PurchaseEventArgs(Product purchasedProduct)
+        {
+            this.purchasedProduct = purchasedProduct;
+        }
+
+        public Product purchasedProduct { get; private set; }
+    }
+}
