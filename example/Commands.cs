@@ -29,7 +29,7 @@ public static class Commands
         Execute("quit");
     }
 
-    // Runs one line; false after quit. A bad line or a game exception is printed, and the script goes on.
+    // Runs one line; false after quit. A bad line is printed and skipped.
     public static bool Execute(string line)
     {
         int comment = line.IndexOf('#');
@@ -42,80 +42,112 @@ public static class Commands
         {
             return true;
         }
-        try
+        Vector2 screen;
+        float seconds;
+        KeyCode key;
+        switch (words[0])
         {
-            switch (words[0])
-            {
-                case "tap":
-                    Tap(ToScreen(words));
-                    break;
-                case "down":
-                    Host.SetMousePosition(ToScreen(words));
+            case "tap":
+                if (!TryScreen(words, out screen))
+                {
+                    return Bad(line);
+                }
+                Tap(screen);
+                break;
+            case "down":
+            case "move":
+                if (!TryScreen(words, out screen))
+                {
+                    return Bad(line);
+                }
+                Host.SetMousePosition(screen);
+                if (words[0] == "down")
+                {
                     Host.MouseDown();
-                    Host.Frame();
-                    break;
-                case "move":
-                    Host.SetMousePosition(ToScreen(words));
-                    Host.Frame();
-                    break;
-                case "up":
-                    Host.MouseUp();
-                    Host.Frame();
-                    break;
-                case "click":
-                    Click(line.Trim().Substring(5).Trim());
-                    break;
-                case "key":
-                    Host.PressKey(Enum.Parse<KeyCode>(words[1], true));
-                    Host.Frame();
-                    break;
-                case "wait":
-                    Host.Run(Number(words[1]));
-                    break;
-                case "pause":
-                case "resume":
-                    Host.ApplicationPause(words[0] == "pause");
-                    Host.Frame();
-                    break;
-                case "screen":
-                    PrintScreen();
-                    break;
-                case "quit":
-                    Host.ApplicationQuit();
-                    return false;
-                default:
-                    Host.Log.WriteLine("unknown command: " + line.Trim());
-                    break;
-            }
-        }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
-        {
-            Host.Log.WriteLine("bad command: " + line.Trim());
-        }
-        catch (Exception e)
-        {
-            Debug.LogException(e);
+                }
+                Host.Frame();
+                break;
+            case "up":
+                Host.MouseUp();
+                Host.Frame();
+                break;
+            case "click":
+                Click(line.Trim().Substring(5).Trim());
+                break;
+            case "key":
+                if (words.Length != 2 || !Enum.TryParse(words[1], true, out key))
+                {
+                    return Bad(line);
+                }
+                Host.PressKey(key);
+                Host.Frame();
+                break;
+            case "wait":
+                if (words.Length != 2 || !TryNumber(words[1], out seconds))
+                {
+                    return Bad(line);
+                }
+                Host.Run(seconds);
+                break;
+            case "pause":
+            case "resume":
+                Host.ApplicationPause(words[0] == "pause");
+                Host.Frame();
+                break;
+            case "screen":
+                PrintScreen();
+                break;
+            case "quit":
+                Host.ApplicationQuit();
+                return false;
+            default:
+                return Bad(line);
         }
         return true;
     }
 
-    static float Number(string word)
+    static bool Bad(string line)
     {
-        return float.Parse(word, CultureInfo.InvariantCulture);
+        Host.Log.WriteLine("bad command: " + line.Trim());
+        return true;
+    }
+
+    static bool TryNumber(string word, out float value)
+    {
+        return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 
     // The screen point of the world point X Y (words 1 and 2) on the main camera.
-    static Vector2 ToScreen(string[] words)
+    static bool TryScreen(string[] words, out Vector2 screen)
     {
-        Vector3 world = new Vector3(Number(words[1]), Number(words[2]), 0f);
-        return Camera.main.WorldToScreenPoint(world);
+        screen = Vector2.zero;
+        float x, y;
+        if (words.Length != 3 || !TryNumber(words[1], out x) || !TryNumber(words[2], out y))
+        {
+            return false;
+        }
+        Camera camera = Camera.main;
+        if (camera == null)
+        {
+            Host.Log.WriteLine("no main camera");
+            return false;
+        }
+        screen = camera.WorldToScreenPoint(new Vector3(x, y, 0f));
+        return true;
     }
 
     // A touch: UI click handlers under the point first, then the mouse down for a frame and up the next.
     static void Tap(Vector2 screen)
     {
         Host.SetMousePosition(screen);
-        EventSystem.ExecuteClick(screen);
+        try
+        {
+            EventSystem.ExecuteClick(screen);
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
         Host.MouseDown();
         Host.Frame();
         Host.MouseUp();

@@ -30,6 +30,7 @@ namespace AMR
         static AMRSDK()
         {
             Host.OnReset += Reset;
+            Host.OnLateFrame += Progress;
         }
 
         // Tests: whether the banner is shown.

@@ -13,7 +13,23 @@ namespace UnityEngine
 
         public Vector2 anchoredPosition { get; set; }
 
-        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+        private Vector2 sizeDeltaValue = new Vector2(100f, 100f);
+
+        public Vector2 sizeDelta
+        {
+            get { return DrivenByCanvas ? new Vector2(Screen.width, Screen.height) : sizeDeltaValue; }
+            set { sizeDeltaValue = value; }
+        }
+
+        // A root canvas in screen-space overlay covers the screen: Unity drives its size and position.
+        private bool DrivenByCanvas
+        {
+            get
+            {
+                Canvas canvas = parentTransform is RectTransform ? null : gameObject.GetComponent<Canvas>();
+                return canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay;
+            }
+        }
 
         public Vector2 anchorMin
         {
@@ -82,6 +98,10 @@ namespace UnityEngine
         {
             get
             {
+                if (DrivenByCanvas)
+                {
+                    return new Vector3(Screen.width * pivotValue.x, Screen.height * pivotValue.y, localPositionValue.z);
+                }
                 Vector2 p = AnchorReference(ParentRect()) + anchoredPosition;
                 return new Vector3(p.x, p.y, localPositionValue.z);
             }
@@ -96,7 +116,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector2 size = ParentRect().size * (anchorMaxValue - anchorMinValue) + sizeDelta;
+                Vector2 size = DrivenByCanvas ? sizeDelta : ParentRect().size * (anchorMaxValue - anchorMinValue) + sizeDelta;
                 return new Rect(-pivotValue * size, size);
             }
         }

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the host does (example/Program.cs), on its own save folder, and plays host commands on it.
+public sealed class Play
+{
+    public readonly StringWriter Log = new StringWriter();
+    public readonly string Save;
+
+    public Play(string save = null, bool dev = false)
+    {
+        Host.Reset();
+        Save = save ?? Directory.CreateTempSubdirectory("ignis").FullName;
+        Application.persistentDataPath = Save;
+        Debug.isDebugBuild = dev;
+        Host.Log = Log;
+        Scenes.Register();
+        SceneManager.LoadScene("Preload");
+        Host.Frame();
+    }
+
+    public string Scene
+    {
+        get { return SceneManager.GetActiveScene().name; }
+    }
+
+    // Plays host commands, one a line; returns what the game printed meanwhile.
+    public string Do(string script)
+    {
+        int start = Log.GetStringBuilder().Length;
+        foreach (string line in script.Split('\n'))
+        {
+            Commands.Execute(line);
+        }
+        return Log.ToString().Substring(start);
+    }
+
+    // From the start to the main menu: accept the policy.
+    public Play ToMainMenu()
+    {
+        Do("click AcceptButton\nwait 2");
+        return this;
+    }
+}
