@@ -23,6 +23,7 @@ public static partial class Scenes
         {
             Image fire = Img("Fire" + (i + 1), fires, -160f + 80f * i, 0f, 70f, 70f, "Fire");
             fire.gameObject.AddComponent<Animator>();
+            fire.gameObject.AddComponent<ImageSpriteThemeListener>().type = ImageSpriteThemeListener.Type.GameMenuFireIcon;
             numberOfFire.fires[i] = fire.gameObject;
         }
 

@@ -7,5 +7,7 @@ public static partial class Scenes
     {
         Common();
         Go<Preload>("Preload").policyPopupPrefab = Res("PolicyPopup");
+        // Nothing in the code makes the notification manager: it lives from the start (a singleton, kept across scenes).
+        NotificationManager.TouchInstance();
     }
 }

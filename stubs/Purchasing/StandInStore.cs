@@ -3,11 +3,23 @@ using System;
 
 namespace UnityEngine.Purchasing
 {
-    // A purchase answers unpaid (PaymentDeclined) unless TestStore says otherwise. Answers come before
-    // InitiatePurchase returns (the real store answers later).
+    // A purchase answers unpaid (PaymentDeclined) unless TestStore says otherwise. Like the real store, the
+    // answer comes after InitiatePurchase returns: at the end of the frame (callers register handlers meanwhile).
     internal class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
         private readonly IStoreListener listener;
+        private static Action answers;
+
+        static StandInStore()
+        {
+            Host.OnLateFrame += () =>
+            {
+                Action due = answers;
+                answers = null;
+                due?.Invoke();
+            };
+            Host.OnReset += () => answers = null;
+        }
 
         public StandInStore(IStoreListener listener, ProductCollection products)
         {
@@ -19,11 +31,16 @@ namespace UnityEngine.Purchasing
 
         public void InitiatePurchase(Product product)
         {
-            string id = product.definition.id;
             PurchaseFailureReason? failure = TestStore.NextFailure;
             bool pay = TestStore.PayNextPurchase;
             TestStore.NextFailure = null;
             TestStore.PayNextPurchase = false;
+            answers += () => Answer(product, failure, pay);
+        }
+
+        private void Answer(Product product, PurchaseFailureReason? failure, bool pay)
+        {
+            string id = product.definition.id;
             if (failure.HasValue)
             {
                 // A duplicate transaction means the player owns it already: the product carries the old receipt.

@@ -22,13 +22,12 @@ namespace Pelnelin
             return (a >= 0f) == (b >= 0f);
         }
 
-        // Angle turning clockwise from one direction to the other, in degrees 0..360.
-        public static float ClockwiseAngle(Vector2 from, Vector2 to)
+        // How far the direction lies clockwise of the reference, in degrees 0..360 (right is 90 from up).
+        public static float ClockwiseAngle(Vector2 direction, Vector2 reference)
         {
-            float cross = from.x * to.y - from.y * to.x;
-            float dot = from.x * to.x + from.y * to.y;
-            float counterClockwise = Mathf.Atan2(cross, dot) * Mathf.Rad2Deg;
-            return (360f - counterClockwise) % 360f;
+            float cross = direction.x * reference.y - direction.y * reference.x;
+            float dot = direction.x * reference.x + direction.y * reference.y;
+            return (Mathf.Atan2(cross, dot) * Mathf.Rad2Deg + 360f) % 360f;
         }
     }
 }

@@ -12,5 +12,14 @@ namespace UnityEngine
             texture = new Texture2D(4, 4);
             rect = new Rect(0f, 0f, 4f, 4f);
         }
+
+        // A sprite showing the rect of the texture (the pivot is not kept).
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            Sprite sprite = new Sprite();
+            sprite.texture = texture;
+            sprite.rect = rect;
+            return sprite;
+        }
     }
 }

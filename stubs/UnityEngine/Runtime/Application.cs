@@ -33,10 +33,8 @@ namespace UnityEngine
             get { return "com.example.ignis"; }
         }
 
-        public static SystemLanguage systemLanguage
-        {
-            get { return SystemLanguage.English; }
-        }
+        // English unless the host (or a test) sets another.
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         public static int targetFrameRate { get; set; } = -1;
 

@@ -678,11 +678,12 @@ namespace UnityEngine
             {
                 RunStarts();
                 Time.fixedTimeValue += step;
-                fixedSteps++;
                 Time.inFixedStep = true;
                 try
                 {
                     SendToLive(m => m.FixedUpdate);
+                    // As in Unity, a WaitForFixedUpdate yielded by this step's Start or FixedUpdate ends in this step.
+                    fixedSteps++;
                     Resume(c => c.wait == Wait.FixedUpdate && c.stamp < fixedSteps);
                 }
                 finally

@@ -86,7 +86,7 @@ public static class ShapeGeneration
 
     public static Shape CreateSpiral(int numberOfRotation, int numberOfPoints)
     {
-        var rotDelta = 360.0f / (numberOfPoints);
+        var rotDelta = 2 * Mathf.PI / (numberOfPoints);
         var rot = 0.0f;
 
         float lengthDelta = 1.0f / (numberOfPoints * numberOfRotation);
