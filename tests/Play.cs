@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -14,6 +15,12 @@ public sealed class Play
     public Play(string save = null, bool dev = false)
     {
         Host.Reset();
+        // A new start of the app: the statics that outlive a scene start from their initial values again.
+        foreach (var (field, value) in new[] { ("interCounter", (object)7), ("showRemoveAds", false), ("showRateUs", false) })
+        {
+            typeof(PopupTracker).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+        }
+        GameState.pauseCounter = 0;
         Save = save ?? Directory.CreateTempSubdirectory("ignis").FullName;
         Application.persistentDataPath = Save;
         Debug.isDebugBuild = dev;

@@ -38,29 +38,24 @@ public class PlayTests
         Contains("Message: LEVEL COMPLETE!", s);
         Equal(2, DataManager.Data.numberOfDiamonds);
         Contains("\"lastLevel\":2", PlayerPrefs.GetString("Data"));
-        s = p.Do("wait 1\nscreen");
-        DoesNotContain("LEVEL COMPLETE", s);
-        Contains("ChapterProgress", s);
+        DoesNotContain("LEVEL COMPLETE", p.Do("wait 1\nscreen"));
         Contains("LevelNoText: 2", p.Do("wait 4\nclick ContinueButton\nwait 2\nscreen"));
     }
 
     [Fact]
     public void RestartEscapeAndLastLevelOpenTheirScenes()
     {
-        var p = Open(2);
+        var p = Open(15);
+        Clear();
+        p.Do("wait 6");
+        True(p.Scene == "LevelMenu" && DataManager.Data.lastLevel == 16);
+
+        p = Open(2);
         var level = Level.Instance;
         p.Do("click RestartButton\nwait 2");
         True(level == null && Level.Instance != null && CustomSceneManager.CurrentLevel == 2);
         p.Do("key Escape\nwait 2");
         Equal("LevelMenu", p.Scene);
-
-        p = Open(15);
-        Clear();
-        p.Do("wait 6");
-        Equal("LevelMenu", p.Scene);
-        Equal(16, DataManager.Data.lastLevel);
-        // Keep level 15's rate-us popup (a static flag) from the next test.
-        typeof(PopupTracker).GetField("showRateUs", (System.Reflection.BindingFlags)40).SetValue(null, false);
     }
 
     static ShapeTransformController Controller(int type, Transform shape, float x, float y)

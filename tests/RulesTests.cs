@@ -4,7 +4,7 @@ using static Xunit.Assert;
 
 public class RulesTests
 {
-    // A shape at (x, y): nodes from the coordinate pairs in p, edges from the index pairs in e.
+    // Nodes: coordinate pairs in p; edges: index pairs in e.
     static ShapeBehaviour Make(float x, float y, float[] p, params int[] e)
     {
         var s = new Shape();

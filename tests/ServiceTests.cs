@@ -11,17 +11,13 @@ public class ServiceTests
 {
     const string Restart = "click RestartButton\nwait 3\n";
 
-    // Level n, on a save past level 15 (day's gift taken), PopupTracker's statics reset.
+    // Level n, on a save past level 15 (day's gift taken).
     static Play Level(int n, bool noAds = false)
     {
         var p = new Play().ToMainMenu();
         GameData d = DataManager.Data;
         (d.lastLevel, d.firstOpen, d.dailyRewardLastDay, d.adsRemoved) = (16, false, 0, noAds);
         DataManager.Save();
-        foreach (var (f, v) in new[] { ("interCounter", (object)7), ("showRemoveAds", false), ("showRateUs", false) })
-        {
-            typeof(PopupTracker).GetField(f, (System.Reflection.BindingFlags)40).SetValue(null, v);
-        }
         p = new Play(p.Save);
         p.Do("wait 4\ntap 0 -0.5\nwait 5\nclick " + n + "\nwait 3");
         return p;
