@@ -16,9 +16,11 @@ public sealed class Play
     {
         Host.Reset();
         // A new start of the app: the statics that outlive a scene start from their initial values again.
-        foreach (var (field, value) in new[] { ("interCounter", (object)7), ("showRemoveAds", false), ("showRateUs", false) })
+        foreach (var (type, field, value) in new[] { (typeof(PopupTracker), "interCounter", (object)7),
+            (typeof(PopupTracker), "showRemoveAds", false), (typeof(PopupTracker), "showRateUs", false),
+            (typeof(HintHighlight), "counter", 0), (typeof(HintHighlight), "lastLevel", 0) })
         {
-            typeof(PopupTracker).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
         }
         GameState.pauseCounter = 0;
         Save = save ?? Directory.CreateTempSubdirectory("ignis").FullName;

@@ -14,6 +14,10 @@ public class SolverTests
         return log;
     }
 
+    // A generator's explosion lit the circle it made, which still grows.
+    static bool Growing() => Object.FindObjectsOfType<ShapeBehaviour>()
+        .Any(s => s.name == "GeneratedShape" && s.NumberOfBurningPoints > 0 && s.transform.localScale.x < 1);
+
     [Fact]
     public void DevModeSolverPassesEveryLevelWhichTogetherUseEveryFeature()
     {
@@ -34,9 +38,11 @@ public class SolverTests
             p = n == 1 ? p : new Play(dev: true).ToMainMenu();
             D.lastLevel = n;
             string log = p.Do("key S\nwait 2\n" + (n == 8 ? drag[0] : n == 11 ? drag[1] : n == 12 ? drag[2] : ""));
-            log += Until(p, l => l.Contains("Level: " + n + " "), 100);
+            bool grows = false;
+            log += Until(p, l => { grows |= Growing(); return l.Contains("Level: " + n + " "); }, 100);
             Assert.Contains("DevWindow: solving level " + n, log);
             Assert.Contains("Level: " + n + " Passed", log);
+            Assert.Equal(n == 10 || n == 13, grows);
         }
     }
 
