@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using AMR;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -45,6 +46,13 @@ public static class Commands
         Vector2 screen;
         float seconds;
         KeyCode key;
+        // A shown interstitial or rewarded video covers the screen: no touch reaches the game until it closes.
+        if (Array.IndexOf(new[] { "tap", "down", "move", "up", "click" }, words[0]) >= 0
+            && (AMRSDK.isInterstitialShowing() || AMRSDK.isRewardedVideoShowing()))
+        {
+            Host.Log.WriteLine("ad showing, dropped: " + line.Trim());
+            return true;
+        }
         switch (words[0])
         {
             case "tap":

@@ -27,8 +27,10 @@ public static class Program
             return 1;
         }
 
-        string data = Environment.GetEnvironmentVariable("IGNIS_DATA");
-        Application.persistentDataPath = string.IsNullOrEmpty(data) ? "save" : data;
+        // The device's language: a SystemLanguage name, else English.
+        string language = Environment.GetEnvironmentVariable("IGNIS_LANGUAGE");
+        Application.systemLanguage = Array.IndexOf(Enum.GetNames<SystemLanguage>(), language) >= 0
+            ? Enum.Parse<SystemLanguage>(language) : SystemLanguage.English;
         Debug.isDebugBuild = dev;
         Host.Log = Console.Out;
 

@@ -91,7 +91,8 @@ public class MenuTests
     public void PauseMenu()
     {
         var play = new Play().ToMainMenu();
-        play.Do("tap -0.2 -0.5\nwait 5\nclick PauseButton\nwait 1\nclick ResumeButton\nwait 1");
+        play.Do("tap -0.2 -0.5\nwait 5\nclick PauseButton\nwait 1\ntap -1.6 -0.55\nclick ResumeButton\nwait 1");
+        Assert.Equal(1, O.FindObjectOfType<FireManager>().numberOfFires);
         Assert.Null(O.FindObjectOfType<PauseMenu>());
         play.Do("click PauseButton\nwait 1\nkey Escape\nwait 1");
         Assert.Null(O.FindObjectOfType<PauseMenu>());

@@ -85,7 +85,7 @@ public class PlayTests
         InRange(shapes[0].localScale.x, 2.4f, 2.6f);
         False(grow.ScaleUp);
 
-        p.Do("tap -0.625 3.125");
+        p.Do("click TutorialHintButton\nclick TutorialUseHintButton\ntap -0.625 3.125");
         Equal(1, Find<FireManager>().numberOfFires);
         True(move == null && turn == null && grow == null);
     }
@@ -104,7 +104,7 @@ public class PlayTests
         All(t.diamonds, d => True((d.position - t.diamondButtonDiamondImageTransform.position).magnitude < 20f));
 
         Contains("Share: I reached level 9", p.Do("click ShareButton"));
-        p.Do("click RewardedButton\nwait 2");
+        p.Do("click RewardedButton\nwait 0.2\nclick RewardedButton\nwait 2");
         Equal(12, DataManager.Data.numberOfDiamonds);
         Contains("[button] BuyButton", p.Do("click ThemeButton\nwait 1\nscreen"));
         Contains("LevelNoText: 9", p.Do("click CloseButton\nwait 1\nclick ContinueButton\nwait 2\nscreen"));

@@ -62,7 +62,7 @@ public class RulesTests
     {
         var p = PlayTests.Open(3);
         var level = Level.Instance;
-        p.Do("tap 0 1.6\ntap 0.5 2.1\nwait 1.25");
+        p.Do("click TutorialHintButton\nclick TutorialUseHintButton\ntap 0 1.6\ntap 0.5 2.1\nwait 1.25");
         False(CustomSceneManager.TransitionFlag);
         p.Do("wait 2");
         True(level == null);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AMR;
@@ -74,7 +75,7 @@ public class ServiceTests
         var p = Level(6);
         AudioSource music = SoundManager.Instance.backgroundAudioSource;
         AdsManager.Instance.ShowRewarded(null);
-        Assert.DoesNotContain("showInterstitial", p.Do(Restart + Restart + Restart));
+        Assert.DoesNotContain("showInterstitial", p.Do("wait 1\n" + Restart + Restart + Restart));
         Assert.True(AdsManager.Instance.IsRewardedReady());
         Assert.Contains("showInterstitial: showing", p.Do("click RestartButton\nwait 0.5"));
         Assert.True(music.mute);
@@ -125,14 +126,22 @@ public class ServiceTests
     [Fact]
     public void TextsInTheSystemLanguageFromTheTable()
     {
-        Application.systemLanguage = SystemLanguage.Turkish;
+        // The host, on a new save, on a device in Turkish.
+        string script = Path.GetTempFileName();
+        File.WriteAllText(script, "click AcceptButton\nwait 2\nclick DiamondButton\nwait 1\nscreen");
+        Host.Reset();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory("ignis").FullName;
+        Environment.SetEnvironmentVariable("IGNIS_LANGUAGE", "Turkish");
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
         try
         {
-            var p = new Play();
-            string log = p.Do("click AcceptButton\nwait 2\nclick DiamondButton\nwait 1\nscreen");
+            Console.SetOut(output);
+            Program.Main(new[] { script });
+            string log = output.ToString();
             Assert.Contains("RateUsButtonText: BİZİ DEĞERLENDİR", log);
             Assert.Contains("Title: ELMASLAR", log);
-            Assert.Single(Regex.Matches(p.Log.ToString(), "Localizer is Loading"));
+            Assert.Single(Regex.Matches(log, "Localizer is Loading"));
             Localizer.Instance.textAsset = new TextAsset("id,tr,en\nX,%s-%s*%s,y\n");
             Localizer.Load();
             Assert.Equal("a\nb,c", Localizer.GetText("X", "a", "b", "c"));
@@ -141,6 +150,8 @@ public class ServiceTests
         }
         finally
         {
+            Console.SetOut(console);
+            Environment.SetEnvironmentVariable("IGNIS_LANGUAGE", null);
             Application.systemLanguage = SystemLanguage.English;
         }
     }
@@ -150,12 +161,15 @@ public class ServiceTests
     {
         var p = new Play().ToMainMenu();
         AudioSource effects = SoundManager.Instance.effectsAudioSource, music = SoundManager.Instance.backgroundAudioSource;
-        p.Do("click SoundButton\nclick MusicButton");
+        p.Do("click SoundButton\nclick MusicButton\npause");
+        Assert.Contains("\"soundOn\":false,\"musicOn\":false", PlayerPrefs.GetString("Data"));
         Assert.Equal("Art/SoundOff", GameObject.Find("SoundButton").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.False(DataManager.Data.soundOn || DataManager.Data.musicOn || music.isPlaying);
         int shots = effects.OneShotCount;
         p.Do("click SoundButton\nclick MusicButton");
         Assert.Equal((true, shots + 1), (music.isPlaying, effects.OneShotCount));
+        p.Do("quit");
+        Assert.Contains("\"soundOn\":true,\"musicOn\":true", PlayerPrefs.GetString("Data"));
         Level(1).Do("tap 0 0\nwait 2");
         Assert.Equal("1.05 1.1", string.Join(" ", Object.FindObjectsOfType<SoundEffectController>()
             .Where(s => s.increaseCounterBy > 0).Select(s => s.GetComponent<AudioSource>().pitch)));

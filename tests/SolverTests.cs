@@ -47,6 +47,18 @@ public class SolverTests
     }
 
     [Fact]
+    public void EverySKeySolvesTheLevelItOpensPastTheEndTheLast()
+    {
+        var p = new Play(dev: true).ToMainMenu();
+        Until(p, l => l.Contains("Level: 1 Passed"), 100, "key S");
+        D.lastLevel = 16;
+        CustomSceneManager.DoTransition(new TransitionInfo(0, "Game", "MainMenu"));
+        string log = p.Do("wait 3\nkey S") + Until(p, l => l.Contains("Level: 15 "), 100);
+        Assert.Contains("DevWindow: solving level 15", log);
+        Assert.Contains("Level: 15 Passed", log);
+    }
+
+    [Fact]
     public void DevWindowDoesNothingOutsideADevelopmentBuild()
     {
         var p = new Play().ToMainMenu();

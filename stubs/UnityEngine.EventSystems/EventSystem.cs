@@ -39,10 +39,20 @@ namespace UnityEngine.EventSystems
             s_Enabled.Remove(this);
         }
 
-        // Whether the pointer (Input.mousePosition) is over a clickable UI object.
+        // Whether the pointer (Input.mousePosition) is over a shown, enabled UI graphic with raycastTarget on.
         public bool IsPointerOverGameObject()
         {
-            return FindClickTarget(Input.mousePosition) != null;
+            foreach (Graphic g in Object.FindObjectsOfType<Graphic>())
+            {
+                Canvas root = ShownRootCanvas(g.transform);
+                if (g.isActiveAndEnabled && g.raycastTarget && root != null && g.rectTransform != null
+                    && UIRects.ScreenRect(g.rectTransform, root.renderMode == RenderMode.ScreenSpaceOverlay ? null : Camera.main)
+                        .Contains(Input.mousePosition))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public bool IsPointerOverGameObject(int pointerId)

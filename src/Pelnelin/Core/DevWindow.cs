@@ -8,7 +8,8 @@ namespace Pelnelin
     {
         private const KeyCode SolverKey = KeyCode.S;
 
-        // Started by the main menu; ends with it. S opens the player's level and runs the LevelSolver on it.
+        // Started by the main menu; ends with it. S opens the player's level (after the last level, the last one) and
+        // runs a new LevelSolver on it.
         public static IEnumerator CheckDevMode()
         {
             if (!Debug.isDebugBuild)
@@ -22,12 +23,18 @@ namespace Pelnelin
             }
 
             // The main menu goes away with the transition, so the rest runs on the hidden runner.
-            DalCoroutines.Runner.StartCoroutine(OpenLevelAndSolve(DataManager.Data.lastLevel));
+            int levelNo = Mathf.Min(DataManager.Data.lastLevel, CustomSceneManager.LevelList.NumberOfLevels);
+            DalCoroutines.Runner.StartCoroutine(OpenLevelAndSolve(levelNo));
         }
 
         private static IEnumerator OpenLevelAndSolve(int levelNo)
         {
             Debug.Log("DevWindow: solving level " + levelNo);
+            // An earlier solver survives the scene loads and would not start again: a new one takes its place.
+            if (LevelSolver.solverActive)
+            {
+                Object.Destroy(LevelSolver.Instance.gameObject);
+            }
             CustomSceneManager.DoTransition(new TransitionInfo(TransitionInfo.Direction.LeftToRight,
                                                                CustomSceneManager.CurrentScene,
                                                                CustomSceneManager.GameScene,

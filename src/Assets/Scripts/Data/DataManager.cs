@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Pelnelin;
 
 public static class DataManager
 {
@@ -37,12 +38,30 @@ public static class DataManager
         {
             data.languageCode = Localizer.GetLanguageCode(Application.systemLanguage);
         }
+        Saver.TouchInstance();
     }
 
     public static void Save()
     {
         PlayerPrefs.SetString(PrefsKey, JsonUtility.ToJson(Data));
         PlayerPrefs.Save();
+    }
+
+    // Saves the data when the app goes to the background or quits (made by Load, kept across scenes).
+    private class Saver : UnitySingleton<Saver>
+    {
+        private void OnApplicationPause(bool paused)
+        {
+            if (paused)
+            {
+                Save();
+            }
+        }
+
+        private void OnApplicationQuit()
+        {
+            Save();
+        }
     }
 }
 
