@@ -22,10 +22,6 @@ public static class Commands
             {
                 return;
             }
-            if (Host.QuitRequested)
-            {
-                break;
-            }
         }
         Execute("quit");
     }

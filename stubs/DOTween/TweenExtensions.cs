@@ -11,15 +11,6 @@ namespace DG.Tweening
             t.Finish();
         }
 
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (complete)
-            {
-                t.Finish();
-            }
-            t.killed = true;
-        }
-
         public static bool IsActive(this Tween t)
         {
             return !t.killed;

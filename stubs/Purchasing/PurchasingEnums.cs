@@ -9,21 +9,15 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
-    }
+        Complete    }
 
     public enum PurchaseFailureReason
     {
-        UserCancelled,
         PaymentDeclined,
         DuplicateTransaction
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
     }
 }

@@ -34,10 +34,5 @@ namespace TMPro
         {
             return m_LinkId;
         }
-
-        public string GetLinkText()
-        {
-            return m_LinkText;
-        }
     }
 }

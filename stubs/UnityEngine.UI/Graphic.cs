@@ -16,11 +16,6 @@ namespace UnityEngine.UI
             set { m_Material = value; }
         }
 
-        public static Material defaultGraphicMaterial
-        {
-            get { return defaultMaterial; }
-        }
-
         static Material defaultMaterial
         {
             get

@@ -4,7 +4,6 @@ namespace UnityEngine.UI
     public class Scrollbar : Selectable
     {
         public float size = 0.2f;
-        public float value;
     }
 
     public class ScrollRect : MonoBehaviour

@@ -16,7 +16,7 @@ namespace UnityEngine
 
         private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
-        // A prefab: the hierarchy is built first (objects, "active", tag, components, children), handed to cache
+        // A prefab: the hierarchy is built first (objects, "active", components, children), handed to cache
         // (so references back to it resolve), then the component values are set.
         internal static GameObject LoadPrefab(string path, string fileName, string json, Action<Object> cache)
         {
@@ -69,10 +69,6 @@ namespace UnityEngine
             JsonElement value;
             string name = e.TryGetProperty("name", out value) ? value.GetString() : defaultName;
             GameObject go = GameObject.CreateAsset(name);
-            if (e.TryGetProperty("tag", out value))
-            {
-                go.tag = value.GetString();
-            }
             if (e.TryGetProperty("components", out value))
             {
                 var used = new HashSet<Component>();
@@ -180,11 +176,6 @@ namespace UnityEngine
                 if (!types.TryGetValue(key, out found))
                 {
                     found = Search(name, baseType);
-                    if (found == null)
-                    {
-                        LoadReferencedAssemblies();
-                        found = Search(name, baseType);
-                    }
                     types[key] = found;
                 }
                 return found;
@@ -226,38 +217,6 @@ namespace UnityEngine
                 }
             }
             return best;
-        }
-
-        // The game's assembly may not be loaded yet when a prefab names one of its classes.
-        private static void LoadReferencedAssemblies()
-        {
-            var seen = new HashSet<string>();
-            var queue = new Queue<Assembly>();
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                seen.Add(a.GetName().Name);
-                if (!a.IsDynamic)
-                {
-                    queue.Enqueue(a);
-                }
-            }
-            while (queue.Count > 0)
-            {
-                foreach (AssemblyName reference in queue.Dequeue().GetReferencedAssemblies())
-                {
-                    if (!seen.Add(reference.Name) || reference.Name.StartsWith("System", StringComparison.Ordinal) || reference.Name.StartsWith("Microsoft", StringComparison.Ordinal))
-                    {
-                        continue;
-                    }
-                    try
-                    {
-                        queue.Enqueue(Assembly.Load(reference));
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }
         }
     }
 }

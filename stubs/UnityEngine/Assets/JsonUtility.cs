@@ -48,18 +48,6 @@ namespace UnityEngine
             return obj;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null)
-            {
-                throw new ArgumentNullException(nameof(objectToOverwrite));
-            }
-            if (!string.IsNullOrWhiteSpace(json))
-            {
-                Read(json, objectToOverwrite);
-            }
-        }
-
         private static void Read(string json, object target)
         {
             try

@@ -427,11 +427,7 @@ namespace UnityEngine
             }
             if (t == typeof(bool))
             {
-                if (e.ValueKind == JsonValueKind.Number)
-                {
-                    return e.GetDouble() != 0;
-                }
-                return e.ValueKind == JsonValueKind.String ? bool.Parse(e.GetString()) : e.GetBoolean();
+                return e.GetBoolean();
             }
             if (t.IsEnum)
             {
@@ -483,8 +479,7 @@ namespace UnityEngine
             throw new FormatException("can't decode a " + t.Name);
         }
 
-        // {"ref": path} (an object in the same prefab), {"res": path} (Resources.Load(path, t)), null;
-        // JsonUtility's {"instanceID": n} reads as null.
+        // {"ref": path} (an object in the same prefab), {"res": path} (Resources.Load(path, t)), null.
         private static Object DecodeReference(JsonElement e, Type t, Func<string, Type, Object> refs)
         {
             if (e.ValueKind == JsonValueKind.Null)
@@ -506,25 +501,12 @@ namespace UnityEngine
                 {
                     return Resources.Load(path.GetString(), t);
                 }
-                if (e.TryGetProperty("instanceID", out path))
-                {
-                    return null;
-                }
             }
             throw new FormatException("expected {\"ref\": path}, {\"res\": path} or null for a " + t.Name);
         }
 
         private static object DecodeNumber(JsonElement e, Type t)
         {
-            if (e.ValueKind == JsonValueKind.String)
-            {
-                string s = e.GetString();
-                if (t == typeof(char))
-                {
-                    return s.Length > 0 ? s[0] : '\0';
-                }
-                return Convert.ChangeType(double.Parse(s, CultureInfo.InvariantCulture), t, CultureInfo.InvariantCulture);
-            }
             if (t == typeof(float))
             {
                 return e.GetSingle();
@@ -536,22 +518,12 @@ namespace UnityEngine
             long l;
             if (e.TryGetInt64(out l))
             {
-                return t == typeof(char) ? (object)(char)l : Convert.ChangeType(l, t, CultureInfo.InvariantCulture);
-            }
-            ulong u;
-            if (e.TryGetUInt64(out u))
-            {
-                return Convert.ChangeType(u, t, CultureInfo.InvariantCulture);
+                return Convert.ChangeType(l, t, CultureInfo.InvariantCulture);
             }
             return Convert.ChangeType((long)e.GetDouble(), t, CultureInfo.InvariantCulture);
         }
 
-        private static float Float(JsonElement e)
-        {
-            return e.ValueKind == JsonValueKind.String ? float.Parse(e.GetString(), CultureInfo.InvariantCulture) : e.GetSingle();
-        }
-
-        // [r,g,b(,a)], {"r":..,"g":..,"b":..,"a":..} or "#RRGGBB(AA)"; alpha defaults to 1.
+        // [r,g,b(,a)] or "#RRGGBB(AA)"; alpha defaults to 1.
         private static Color DecodeColor(JsonElement e)
         {
             if (e.ValueKind == JsonValueKind.String)
@@ -568,41 +540,20 @@ namespace UnityEngine
                 }
                 return new Color(c[0], c[1], c[2], c[3]);
             }
-            if (e.ValueKind == JsonValueKind.Array)
+            float[] rgba = { 0f, 0f, 0f, 1f };
+            int n = 0;
+            foreach (JsonElement item in e.EnumerateArray())
             {
-                float[] c = { 0f, 0f, 0f, 1f };
-                int i = 0;
-                foreach (JsonElement item in e.EnumerateArray())
-                {
-                    c[i++] = Float(item);
-                }
-                return new Color(c[0], c[1], c[2], c[3]);
+                rgba[n++] = item.GetSingle();
             }
-            var color = new Color(0f, 0f, 0f, 1f);
-            foreach (JsonProperty p in e.EnumerateObject())
-            {
-                switch (p.Name)
-                {
-                    case "r": color.r = Float(p.Value); break;
-                    case "g": color.g = Float(p.Value); break;
-                    case "b": color.b = Float(p.Value); break;
-                    case "a": color.a = Float(p.Value); break;
-                    default: throw new FormatException("Color has no '" + p.Name + "'");
-                }
-            }
-            return color;
+            return new Color(rgba[0], rgba[1], rgba[2], rgba[3]);
         }
 
-        // [[time, value], ...] or {"keys": [{"time":..,"value":..}, ...]}; linear between keys.
+        // [[time, value], ...]; linear between keys.
         private static AnimationCurve DecodeCurve(JsonElement e, Func<string, Type, Object> refs, string context, int depth)
         {
-            JsonElement keys = e;
-            if (e.ValueKind == JsonValueKind.Object && !e.TryGetProperty("keys", out keys) && !e.TryGetProperty("m_Keys", out keys))
-            {
-                throw new FormatException("AnimationCurve needs \"keys\"");
-            }
             var list = new List<Keyframe>();
-            foreach (JsonElement k in keys.EnumerateArray())
+            foreach (JsonElement k in e.EnumerateArray())
             {
                 list.Add((Keyframe)DecodeStruct(k, typeof(Keyframe), refs, context, depth));
             }

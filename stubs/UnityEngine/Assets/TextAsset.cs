@@ -26,10 +26,5 @@ namespace UnityEngine
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
         }
-
-        public byte[] bytes
-        {
-            get { return (byte[])data.Clone(); }
-        }
     }
 }

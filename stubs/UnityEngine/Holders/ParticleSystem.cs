@@ -49,12 +49,6 @@ namespace UnityEngine
                 set { system.maxParticles = value; }
             }
 
-            public float startLifetime
-            {
-                get { return system.startLifetime; }
-                set { system.startLifetime = value; }
-            }
-
             public Color startColor
             {
                 get { return system.startColor; }
@@ -80,15 +74,6 @@ namespace UnityEngine
 
         public MainModule main { get { return new MainModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
-
-        public int particleCount
-        {
-            get
-            {
-                Age();
-                return particles.Count;
-            }
-        }
 
         // New particles start at the system's position, up to maxParticles alive.
         public void Emit(int count)

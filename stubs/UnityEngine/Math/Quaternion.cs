@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Quaternion (Unity engine, not available here).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -142,11 +141,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }

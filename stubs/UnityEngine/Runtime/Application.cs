@@ -23,11 +23,6 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         public static string identifier
         {
             get { return "com.example.ignis"; }
@@ -35,8 +30,6 @@ namespace UnityEngine
 
         // English unless the host (or a test) sets another.
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-
-        public static int targetFrameRate { get; set; } = -1;
 
         // $IGNIS_DATA, else ./save; the host may set it. Created when asked for.
         public static string persistentDataPath
@@ -57,12 +50,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Host.Log.WriteLine("OpenURL: " + url);
-        }
-
-        public static void Quit()
-        {
-            Host.Log.WriteLine("Application.Quit");
-            Host.QuitRequested = true;
         }
     }
 }

@@ -12,11 +12,6 @@ namespace UnityEngine
             Host.Log.WriteLine(message);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Host.Log.WriteLine("[W] " + message);

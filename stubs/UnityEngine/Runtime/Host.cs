@@ -23,9 +23,6 @@ namespace UnityEngine
             set { log = value; }
         }
 
-        // Set by Application.Quit.
-        public static bool QuitRequested { get; internal set; }
-
         public static void RegisterScene(string name, Action build)
         {
             SceneManager.builders[name] = build;
@@ -66,7 +63,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Screen.Reset();
-            QuitRequested = false;
             OnReset?.Invoke();
         }
 

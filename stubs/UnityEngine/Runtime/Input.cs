@@ -32,11 +32,6 @@ namespace UnityEngine
             throw new System.ArgumentException("Index out of bounds.");
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && mouseHeld;
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return button == 0 && mouseDown;
@@ -47,19 +42,9 @@ namespace UnityEngine
             return button == 0 && mouseUp;
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return keysHeld.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return keysDown.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return keysUp.Contains(key);
         }
 
         // After each frame: pressed keys are released (GetKeyUp next frame), down/up flags end.

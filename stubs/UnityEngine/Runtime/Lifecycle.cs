@@ -14,7 +14,6 @@ namespace UnityEngine
             NextFrame,
             Seconds,
             FixedUpdate,
-            EndOfFrame,
             Async,
             Coroutine
         }
@@ -75,7 +74,6 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
         private static int deferDepth;
         private static long fixedSteps;
-        private static long endOfFrames;
         private static RenderTexture renderSource;
         private static RenderTexture renderDestination;
 
@@ -517,11 +515,6 @@ namespace UnityEngine
                         coroutine.wait = Wait.FixedUpdate;
                         coroutine.stamp = fixedSteps;
                     }
-                    else if (yielded is WaitForEndOfFrame)
-                    {
-                        coroutine.wait = Wait.EndOfFrame;
-                        coroutine.stamp = endOfFrames;
-                    }
                     else if (yielded is AsyncOperation)
                     {
                         coroutine.wait = Wait.Async;
@@ -705,8 +698,6 @@ namespace UnityEngine
                 Debug.LogException(e);
             }
             Render();
-            endOfFrames++;
-            Resume(c => c.wait == Wait.EndOfFrame && c.stamp < endOfFrames);
             RunDueDestroys();
             Input.EndFrame();
 
@@ -743,7 +734,6 @@ namespace UnityEngine
             deferred.Clear();
             Camera.all.Clear();
             fixedSteps = 0;
-            endOfFrames = 0;
             renderSource = null;
             renderDestination = null;
         }

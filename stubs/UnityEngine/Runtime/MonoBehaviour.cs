@@ -33,15 +33,5 @@ namespace UnityEngine
                 Lifecycle.StopCoroutine(routine);
             }
         }
-
-        public void StopAllCoroutines()
-        {
-            Lifecycle.StopCoroutines(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

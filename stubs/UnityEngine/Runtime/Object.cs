@@ -67,11 +67,6 @@ namespace UnityEngine
             return Lifecycle.FindLive(typeof(T), false).ConvertAll(o => (T)o).ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Lifecycle.FindLive(type, false).ToArray();
-        }
-
         // Unity's rule: a C# null and a destroyed object are both "null"; otherwise compare references.
         private static bool Same(Object a, Object b)
         {

@@ -19,11 +19,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return sceneName ?? ""; }
         }
-
-        public bool isLoaded
-        {
-            get { return handle != 0 && (handle == SceneManager.ActiveHandle || handle == SceneManager.DontDestroyOnLoadHandle); }
-        }
     }
 
     public static class SceneManager

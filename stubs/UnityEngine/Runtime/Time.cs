@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal const float FrameSeconds = 1f / 60f;
         internal static double gameTime;
         internal static double fixedTimeValue;
         internal static double unscaledTimeValue;
@@ -18,21 +17,6 @@ namespace UnityEngine
         public static float deltaTime
         {
             get { return inFixedStep ? fixedDeltaTime : frameDelta; }
-        }
-
-        public static float fixedTime
-        {
-            get { return (float)fixedTimeValue; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)unscaledTimeValue; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return frameCount > 0 ? FrameSeconds : 0f; }
         }
 
         public static float realtimeSinceStartup

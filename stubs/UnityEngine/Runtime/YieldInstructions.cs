@@ -41,10 +41,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     // Yielding one runs it as a nested enumerator: it is asked keepWaiting once now and then once per frame.
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -84,10 +80,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
     }
 }
