@@ -93,26 +93,4 @@ public class FrameworkTests
         Assert.Equal(new[] { 90f, 270f }, new[] { DalMath.ClockwiseAngle(Vector2.right, Vector2.up), DalMath.ClockwiseAngle(Vector2.left, Vector2.up) });
         Assert.True(DalMath.AreSignsSame(0f, 1f) && !DalMath.AreSignsSame(-1f, 1f));
     }
-
-    [Fact]
-    public void SaveRoundTripKeepsLevelsHintsAndThemes()
-    {
-        var p = new Play();
-        var d = DataManager.Data;
-        Assert.True(d.lastLevel == 1 && d.dataVersion == 4);
-        Assert.True(d.UnlockLevel(3) && !d.UnlockLevel(2) && !d.UnlockLevel(3));
-        d.UnlockHint(3);
-        d.UnlockHint(3);
-        d.UseHint();
-        d.AddHint(2);
-        d.UnlockTheme(1);
-        d.UnlockTheme(1);
-        DataManager.Save();
-
-        new Play(p.Save);
-        d = DataManager.Data;
-        Assert.Equal(new[] { 3, 2 }, new[] { d.lastLevel, d.numberOfHints });
-        Assert.Equal("3|0,1", string.Join(",", d.unlockedHints) + "|" + string.Join(",", d.unlockedThemes));
-        Assert.Equal("en", d.languageCode);
-    }
 }

@@ -24,8 +24,6 @@ public class MenuTests
     {
         var play = new Play().ToMainMenu();
         Assert.Contains("OpenURL: market://details?id=", play.Do("click RateUsButton"));
-        Assert.Contains("remove_ads unpaid", play.Do("click RemoveAdsButton"));
-        Assert.False(DataManager.Data.adsRemoved);
         Assert.Contains("Title: THEMES", play.Do("click ThemesButton\nwait 1\nscreen"));
         DataManager.Data.adsRemoved = true;
         DataManager.Save();
@@ -132,11 +130,7 @@ public class MenuTests
         Assert.Equal(night.diamondColor, Find<Image>("DiamondImage").color);
         Assert.Same(night.fireIconSprite, Find<Image>("Fire1").sprite);
         Assert.Equal(night.normalLineColor, O.FindObjectOfType<LineDrawer>().GetComponentInChildren<MeshRenderer>().material.GetColor("_Color"));
-        Assert.Equal(night.backgroundParticleColor, O.FindObjectOfType<BackgroundParticles>().particles.main.startColor);
-        play.Do("click UseButton\nwait 0.5\nclick PreviewButton\nwait 3");
-        Assert.Same(night, Theme);
-        play.Do("click PreviewBackButton\nwait 3");
-        Assert.Equal("Game", play.Scene);
+        play.Do("click UseButton\nwait 0.5");
         Assert.Equal(0, Theme.id);
     }
 

@@ -35,11 +35,6 @@ namespace Pelnelin
             adapter.ShowInterstitial();
         }
 
-        public void LoadBanner()
-        {
-            adapter.LoadBanner();
-        }
-
         public void ShowBanner()
         {
             adapter.ShowBanner();

@@ -12,8 +12,6 @@ namespace UnityEngine
         [SerializeField]
         float startSize = 1f;
         [SerializeField]
-        Color startColor = Color.white;
-        [SerializeField]
         float arc = 360f;
 
         readonly List<Particle> particles = new List<Particle>();
@@ -47,12 +45,6 @@ namespace UnityEngine
             {
                 get { return system.maxParticles; }
                 set { system.maxParticles = value; }
-            }
-
-            public Color startColor
-            {
-                get { return system.startColor; }
-                set { system.startColor = value; }
             }
         }
 

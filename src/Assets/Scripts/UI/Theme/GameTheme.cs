@@ -24,7 +24,6 @@ public class GameTheme : ScriptableObject
 
     [Header("General")]
     public Color backgroundColor;
-    public Color backgroundParticleColor;
     public Color buttonBorderColor;
     public Color buttonTextColor;
     public Color diamondColor;
