@@ -50,7 +50,8 @@ public class SolverTests
     public void EverySKeySolvesTheLevelItOpensPastTheEndTheLast()
     {
         var p = new Play(dev: true).ToMainMenu();
-        Until(p, l => l.Contains("Level: 1 Passed"), 100, "key S");
+        p.Do("key S");
+        Until(p, l => l.Contains("Level: 1 Passed"), 100);
         D.lastLevel = 16;
         CustomSceneManager.DoTransition(new TransitionInfo(0, "Game", "MainMenu"));
         string log = p.Do("wait 3\nkey S") + Until(p, l => l.Contains("Level: 15 "), 100);

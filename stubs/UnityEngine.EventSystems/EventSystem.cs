@@ -46,8 +46,7 @@ namespace UnityEngine.EventSystems
             {
                 Canvas root = ShownRootCanvas(g.transform);
                 if (g.isActiveAndEnabled && g.raycastTarget && root != null && g.rectTransform != null
-                    && UIRects.ScreenRect(g.rectTransform, root.renderMode == RenderMode.ScreenSpaceOverlay ? null : Camera.main)
-                        .Contains(Input.mousePosition))
+                    && Holds(g.rectTransform, root, Input.mousePosition))
                 {
                     return true;
                 }
@@ -106,8 +105,7 @@ namespace UnityEngine.EventSystems
                 {
                     continue;
                 }
-                Camera cam = root.renderMode == RenderMode.ScreenSpaceOverlay ? null : Camera.main;
-                if (!UIRects.ScreenRect(rt, cam).Contains(screenPos))
+                if (!Holds(rt, root, screenPos))
                 {
                     continue;
                 }
@@ -118,6 +116,13 @@ namespace UnityEngine.EventSystems
                 }
             }
             return best;
+        }
+
+        // Whether rt's screen rect holds the point; an overlay canvas is in pixels, the others are seen by the main camera.
+        static bool Holds(RectTransform rt, Canvas root, Vector2 screenPos)
+        {
+            Camera cam = root.renderMode == RenderMode.ScreenSpaceOverlay ? null : Camera.main;
+            return UIRects.ScreenRect(rt, cam).Contains(screenPos);
         }
 
         static bool HasRaycastTarget(GameObject go)
