@@ -49,6 +49,19 @@ public class RulesTests
     }
 
     [Fact]
+    public void FireOnARemovedLineStartsOnTheClosestShapeOfTheGroup()
+    {
+        var p = PlayTests.Open(1);
+        var a = Make(0f, -3f, new[] { -1f, 0f, 1f, 0f }, 0, 1);
+        var b = Make(0.05f, -3f, new[] { 0f, -0.5f, 0f, 0.5f }, 0, 1);
+        var point = a.GetClosestLine(new Vector2(0f, -3f));
+        point.StartFire();
+        p.Do("wait 0.1");
+        NotNull(point.StartFire());
+        True(a.NumberOfBurningPoints == 2 && b.NumberOfBurningPoints == 2);
+    }
+
+    [Fact]
     public void TapsSkipNonFlammableShapesExplosionsDoNot()
     {
         var p = PlayTests.Open(4);

@@ -42,6 +42,11 @@ public class ServiceTests
         Assert.Contains("remove_ads, diamonds_100, diamonds_300, diamonds_750, diamonds_1500", p.Do("click AcceptButton\nwait 2"));
         Assert.Contains("unpaid", p.Do("click RemoveAdsButton"));
         Assert.True(Object.FindObjectOfType<LoadingPopup>() == null && !DataManager.Data.adsRemoved);
+        LoadingPopup.ShowLoadingPopup();
+        LoadingPopup.ShowLoadingPopup();
+        LoadingPopup.HideLoadingPopup();
+        p.Do("wait 0.1");
+        Assert.True(Object.FindObjectOfType<LoadingPopup>() == null);
         TestStore.PayNextPurchase = TestStore.AcceptReceipts = true;
         string log = p.Do("click RemoveAdsButton\nscreen");
         Assert.Contains("\"adsRemoved\":true", PlayerPrefs.GetString("Data"));

@@ -32,7 +32,7 @@ public class Localizer : UnitySingleton<Localizer>
             {
                 for (int i = 0; i < parameters.Length; i++)
                 {
-                    text = re.Replace(text, parameters[i], 1);
+                    text = re.Replace(text, parameters[i].Replace("$", "$$"), 1);
                 }
             }
             return text;
@@ -80,6 +80,10 @@ public class Localizer : UnitySingleton<Localizer>
                 return French;
             case SystemLanguage.German:
                 return German;
+            case SystemLanguage.Chinese:
+            case SystemLanguage.ChineseSimplified:
+            case SystemLanguage.ChineseTraditional:
+                return Chinese;
             case SystemLanguage.Korean:
                 return Korean;
             case SystemLanguage.Japanese:

@@ -311,6 +311,7 @@ public class DailyReward : MonoBehaviour
 
         int endDiamondNum = DataManager.Data.numberOfDiamonds + nDiamonds;
         int soundEffectCounter = 0;
+        bool[] arrived = new bool[nDiamonds];
         yield return DalCoroutines.PlayAnimationLoop(0.75f, (float nTime) =>
         {
             float t = DalEasing.SmoothStart3(nTime);
@@ -327,15 +328,16 @@ public class DailyReward : MonoBehaviour
                                                                middlePointOfDiamond,
                                                                t), endPos, startTime);
                 diamonds[i].position = diamondPos; 
-                if (startTime >= 0.999f)
+                if (startTime >= 0.999f && !arrived[i])
                 {
+                    arrived[i] = true;
                     DiamondMenuButton.PunchDiamondButton.Fire();
                     DataManager.Data.numberOfDiamonds = Mathf.Min(DataManager.Data.numberOfDiamonds + 1, endDiamondNum);
                     if (soundEffectCounter == 0)
                     {
-                        soundEffectCounter = (soundEffectCounter + 1) % (endDiamondNum / 5);
                         SoundManager.Instance.PlaySuccess();
                     }
+                    soundEffectCounter = (soundEffectCounter + 1) % (endDiamondNum / 5);
                 }
             }
             return true;

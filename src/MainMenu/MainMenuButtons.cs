@@ -27,12 +27,23 @@ public class MainMenuButtons : MonoBehaviour
             removeAdsButton.onClick.AddListener(() =>
             {
                 UnitySingleton<IAPManager>.Instance.BuyRemoveAds("MainMenuButtons");
-                IAPManager.EventRemoveAds += () => removeAdsButton.gameObject.SetActive(false);
+                IAPManager.EventRemoveAds -= HideRemoveAdsButton;
+                IAPManager.EventRemoveAds += HideRemoveAdsButton;
             });
         }
         else
         {
             removeAdsButton.gameObject.SetActive(false);
         }
+    }
+
+    private void HideRemoveAdsButton()
+    {
+        removeAdsButton.gameObject.SetActive(false);
+    }
+
+    private void OnDestroy()
+    {
+        IAPManager.EventRemoveAds -= HideRemoveAdsButton;
     }
 }

@@ -26,6 +26,11 @@ namespace UnityEngine.Events
             Calls.Add(call);
         }
 
+        public void RemoveListener(UnityAction call)
+        {
+            Calls.Remove(call);
+        }
+
         public void Invoke()
         {
             foreach (UnityAction call in Calls.ToArray())

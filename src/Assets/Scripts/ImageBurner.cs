@@ -80,7 +80,7 @@ public class ImageBurner : MonoBehaviour
 
                 if(startY != -1 && emit)
                 {
-                    endY = y;
+                    endY = y + 1;
                 }
             }
         }

@@ -92,7 +92,8 @@ namespace Pelnelin
         private static IEnumerator RunWhileAlive(Component owner, IEnumerator routine, Action onEnd)
         {
             bool owned = !ReferenceEquals(owner, null);
-            while ((!owned || owner.gameObject != null) && routine.MoveNext())
+            GameObject ownerObject = owned ? owner.gameObject : null;
+            while ((!owned || ownerObject != null) && routine.MoveNext())
             {
                 yield return routine.Current;
             }

@@ -53,13 +53,13 @@ public class ParticleController : UnitySingleton<ParticleController>
         if (fireType == FireType.Normal)
         {
             burningParticleSystem.transform.position = pos;
-            burningParticleSystem.transform.rotation = Quaternion.Euler(0f, 0f, Vector2.SignedAngle(Vector2.up, dir) - 90f);
+            burningParticleSystem.transform.rotation = Quaternion.Euler(0f, 0f, Vector2.SignedAngle(Vector2.up, dir) - 90f - burningParticleSystemRotationOffset);
             burningParticleSystem.Emit(count);
         }
         else if (fireType == FireType.Generator)
         {
             generatorParticleSystem.transform.position = pos;
-            generatorParticleSystem.transform.rotation = Quaternion.Euler(0f, 0f, Vector2.SignedAngle(Vector2.up, dir) - 90f);
+            generatorParticleSystem.transform.rotation = Quaternion.Euler(0f, 0f, Vector2.SignedAngle(Vector2.up, dir) - 90f - generatorParticleSystemRotationOffset);
             generatorParticleSystem.Emit(count);
         }
         else
@@ -130,7 +130,7 @@ public class ParticleController : UnitySingleton<ParticleController>
             }
             else
             {
-                Vector2 pos = new Vector2(Mathf.Cos(val.y), Mathf.Sin(val.y)).normalized;
+                Vector2 pos = new Vector2(Mathf.Cos(val.y * Mathf.Deg2Rad), Mathf.Sin(val.y * Mathf.Deg2Rad)).normalized;
 
                 var size = explosionParticles[i].GetCurrentSize(explotionParticleSystem);
 

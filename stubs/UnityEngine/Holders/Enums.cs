@@ -4,6 +4,7 @@ namespace UnityEngine
     public enum SystemLanguage
     {
         Arabic = 1,
+        Chinese = 6,
         English = 10,
         French = 14,
         German = 15,
@@ -13,6 +14,8 @@ namespace UnityEngine
         Russian = 30,
         Spanish = 34,
         Turkish = 37,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
     }
 
     public enum RuntimePlatform

@@ -10,7 +10,8 @@ public class LoadingPopup : MonoBehaviour
 
     public static void ShowLoadingPopup()
     {
-        loadingPopup = Instantiate(Resources.Load("LoadingPopup") as GameObject);
+        if (loadingPopup == null)
+            loadingPopup = Instantiate(Resources.Load("LoadingPopup") as GameObject);
     }
 
     public static void HideLoadingPopup()

@@ -14,7 +14,7 @@ public static class AppsFlyerWrapper
         // These are the mandatory parameters.
         AppsFlyer.setIsDebug(false);                                   // Set to true (temporarily) for getting more logs in LogCat (filter by "AppsFlyer")
         AppsFlyer.setAppsFlyerKey(devKey);
-        AppsFlyer.setAppID(androidPackageName);
+        AppsFlyer.setAppID(Application.platform == RuntimePlatform.IPhonePlayer ? iosAppId : androidPackageName);
         AppsFlyer.init(devKey);
     }
 

@@ -152,7 +152,7 @@ public class ShapeBehaviour : MonoBehaviour
             {
                 float dist = (linePoint.pos - point.pos).magnitude;
                 if (dist < 0.1f)
-                    return StartFire(linePoint);
+                    return linePoint.StartFire();
             }
 
             return null;

@@ -29,10 +29,7 @@ public class SoundManager : UnitySingleton<SoundManager> {
         if (DataManager.Data.soundOn)
         {
 
-            float lastVol = effectsAudioSource.volume;
-            effectsAudioSource.volume = 0.2f;
-            effectsAudioSource.PlayOneShot(success);
-            effectsAudioSource.volume = lastVol;
+            effectsAudioSource.PlayOneShot(success, 0.2f);
         }
     }
 
@@ -42,7 +39,7 @@ public class SoundManager : UnitySingleton<SoundManager> {
         {
             var lastPitch = effectsAudioSource.pitch;
 
-            effectsAudioSource.pitch = lastPitch; ;
+            effectsAudioSource.pitch = p;
             effectsAudioSource.PlayOneShot(burnShort);
 
             effectsAudioSource.pitch = lastPitch;

@@ -16,7 +16,7 @@ public class TextRevealEffect : MonoBehaviour
             textMesh.maxVisibleCharacters = i;
             if (textMesh.textInfo.characterInfo[i - 1].character != ' ')
             {
-                yield return new WaitForSecondsRealtime(interval/(i+1));
+                yield return new WaitForSecondsRealtime(interval);
             }
         }
     }
@@ -31,7 +31,7 @@ public class TextRevealEffect : MonoBehaviour
             textMesh.maxVisibleCharacters = i;
             if (textMesh.textInfo.characterInfo[Mathf.Max(i-1, 0)].character != ' ')
             {
-                yield return new WaitForSecondsRealtime(interval / (i + 1));
+                yield return new WaitForSecondsRealtime(interval);
             }
         }
     }

@@ -86,6 +86,7 @@ public class SlideCamera : UnitySingleton<SlideCamera>
 			cam.orthographicSize = size;
 			yield return null;
 		}
+		cam.orthographicSize = size;
 	}
 
 	private void OnEnable()

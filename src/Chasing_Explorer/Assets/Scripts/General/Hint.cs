@@ -157,7 +157,7 @@ public class Hint : MonoBehaviour
     {
         while (this != null && this.enabled)
         {
-            float angle = hintBorder.transform.rotation.eulerAngles.z;
+            float angle = hintBorder.transform.localRotation.eulerAngles.z;
             angle += 15 * Time.deltaTime;
             hintBorder.transform.localRotation = Quaternion.Euler(0, 0, angle);
             yield return null;

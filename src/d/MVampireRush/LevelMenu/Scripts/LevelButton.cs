@@ -46,6 +46,7 @@ public class LevelButton : MonoBehaviour
 
         levelNoText.text = "" + levelNo;
 
+        button.onClick.RemoveListener(OnLevelButtonClicked);
         button.onClick.AddListener(OnLevelButtonClicked);
 
         unlockedStroked.color = GameThemeManager.Theme.levelMenuLevelButtonColor;
