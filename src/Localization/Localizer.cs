@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Text.RegularExpressions;
 using Pelnelin;
 
-[UnitySingleton(min: false, type: UnitySingletonAttribute.Type.LoadedFromResources, path: "Localizer")]
+[UnitySingleton(destroyOnLoad: false, type: UnitySingletonAttribute.Type.LoadedFromResources, path: "Localizer")]
 public class Localizer : UnitySingleton<Localizer>
 {
     public TextAsset textAsset;

@@ -88,7 +88,7 @@ namespace Pelnelin
                     break;
             }
 
-            if (!attribute.min)
+            if (!attribute.destroyOnLoad)
             {
                 DontDestroyOnLoad(result.gameObject);
             }

@@ -15,7 +15,7 @@ namespace Pelnelin
 
         public Type type = Type.CreateOnNewGameObject;
         // True: the instance lives only with its scene. False: an instance made by the singleton survives scene loads.
-        public bool min = false;
+        public bool destroyOnLoad = false;
         // Resources path of the prefab (LoadedFromResources); name is used when path is empty.
         public string path = "";
         public string name = "";
@@ -26,10 +26,10 @@ namespace Pelnelin
         {
         }
 
-        public UnitySingletonAttribute(Type type, bool min = false, string path = "")
+        public UnitySingletonAttribute(Type type, bool destroyOnLoad = false, string path = "")
         {
             this.type = type;
-            this.min = min;
+            this.destroyOnLoad = destroyOnLoad;
             this.path = path;
         }
     }

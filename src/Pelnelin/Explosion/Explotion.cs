@@ -61,20 +61,20 @@ public class Explotion : MonoBehaviour
 
     private void GenerateShape()
     {
-        var newShapeBehaviour = new GameObject("GeneratedShape");
-        newShapeBehaviour.SetActive(false);
-        newShapeBehaviour.transform.position = transform.position;
+        var shapeObject = new GameObject("GeneratedShape");
+        shapeObject.SetActive(false);
+        shapeObject.transform.position = transform.position;
 
-        var shape = newShapeBehaviour.AddComponent<ShapeBehaviour>();
-        shape.shape = ShapeGeneration.CreateCircle(30);
+        var shapeBehaviour = shapeObject.AddComponent<ShapeBehaviour>();
+        shapeBehaviour.shape = ShapeGeneration.CreateCircle(30);
 
         var start = new Vector3(0.01f, 0.01f, 1f);
         var end = new Vector3(GeneratedShapeRadius + halfLineWidth, GeneratedShapeRadius + halfLineWidth, 1f);
 
-        var scaler = newShapeBehaviour.AddComponent<OneTimeScaleMovement>();
+        var scaler = shapeObject.AddComponent<OneTimeScaleMovement>();
         scaler.Setup(start, end, explosionCurve, 0.25f);
 
-        newShapeBehaviour.SetActive(true);
+        shapeObject.SetActive(true);
     }
 
     private IEnumerator StartExpanding(float duration)

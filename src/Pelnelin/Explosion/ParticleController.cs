@@ -123,10 +123,10 @@ public class ParticleController : UnitySingleton<ParticleController>
             }
             else if (expInfo.merge)
             {
-                int mpi = (int)val.y % expInfo.mergePos.Length;
-                var mp = expInfo.mergePos[mpi];
+                int mergePosIndex = (int)val.y % expInfo.mergePos.Length;
+                var mergePoint = expInfo.mergePos[mergePosIndex];
                 explosionParticles[i].remainingLifetime = expInfo.remainingNormalizedTime;
-                explosionParticles[i].position = Vector3.LerpUnclamped(mp, explosionParticles[i].position, expInfo.remainingNormalizedTime);
+                explosionParticles[i].position = Vector3.LerpUnclamped(mergePoint, explosionParticles[i].position, expInfo.remainingNormalizedTime);
             }
             else
             {

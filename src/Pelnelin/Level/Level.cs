@@ -62,9 +62,9 @@ public class Level : UnitySingleton<Level>
                 yield break;
             }
 
-            var gameOver1 = shapeGroup.AnyBurningPoints() == false && shapeGroup.FireManager.numberOfFires == 0 && Explotion.NumberOfExplotion == 0;
-            var gameOver2 = shapeGroup.AnyBurningPoints() == false && Explotion.NumberOfExplotion == 0 && shapeGroup.GetNumberOfShapes() == shapeGroup.GetNumberOfNonFlammableShapes();
-            var gameOver = gameOver1 || gameOver2;
+            var outOfFires = shapeGroup.AnyBurningPoints() == false && shapeGroup.FireManager.numberOfFires == 0 && Explotion.NumberOfExplotion == 0;
+            var onlyNonFlammableLeft = shapeGroup.AnyBurningPoints() == false && Explotion.NumberOfExplotion == 0 && shapeGroup.GetNumberOfShapes() == shapeGroup.GetNumberOfNonFlammableShapes();
+            var gameOver = outOfFires || onlyNonFlammableLeft;
             if (gameOver && CustomSceneManager.TransitionFlag == false)
             {
                 StartCoroutine(GameOver());
@@ -112,7 +112,7 @@ public class Level : UnitySingleton<Level>
 
         yield return EventComplete.FireAndWait(false);
 
-        if (DataManager.Data.adsRemoved == false && CustomSceneManager.CurrentLevel != 15 && AdsManager.Instance.IsInterstitialReady() && GameState.IsInterTime())
+        if (DataManager.Data.adsRemoved == false && CustomSceneManager.CurrentLevel != RateUsPopup.BeforeRateUsLevel && AdsManager.Instance.IsInterstitialReady() && GameState.IsInterTime())
         {
             yield return ShowInterstitial();
         }
@@ -157,7 +157,7 @@ public class Level : UnitySingleton<Level>
     {
         CustomSceneManager.Instance.ShowLevelNoTransition(LevelTransition.Type.ToLevelMenu, CustomSceneManager.CurrentLevel);
 
-        TransitionInfo info = new TransitionInfo(TransitionInfo.Direction.RightToLeft, CustomSceneManager.CurrentScene, "LevelMenu", -1);
+        TransitionInfo info = new TransitionInfo(TransitionInfo.Direction.RightToLeft, CustomSceneManager.CurrentScene, "LevelMenu", CustomSceneManager.UnassignedLevelNo);
         CustomSceneManager.DoTransition(info);
     }
 

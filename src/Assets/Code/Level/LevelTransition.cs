@@ -332,13 +332,13 @@ public class LevelTransition : MonoBehaviour
             }
         }
 
-        int four = nLevels / 3;
-        int five = nLevels / 2;
-        int cons = 3;
-        if (four < 5) cons = 2;
+        int thirds = nLevels / 3;
+        int halves = nLevels / 2;
+        int constraintCount = 3;
+        if (thirds < 5) constraintCount = 2;
 
-        if (five < 5) cons = 1;
+        if (halves < 5) constraintCount = 1;
 
-        gridLayoutGroup.constraintCount = cons;
+        gridLayoutGroup.constraintCount = constraintCount;
     }
 }

@@ -127,7 +127,7 @@ public class LineDrawer : UnitySingleton<LineDrawer>
 
             Quaternion rotationQuat = Quaternion.Euler(0, 0, 90);
 
-            float halfLineThicknsess = GameThemeManager.Theme.lineWidth / 2;
+            float halfLineThickness = GameThemeManager.Theme.lineWidth / 2;
             int vertIndex = 0;
             int triIndex = 0;
             int uvIndex = 0;
@@ -142,16 +142,16 @@ public class LineDrawer : UnitySingleton<LineDrawer>
                 Vector2 direction = (p2 - p1).normalized;
                 Vector2 normalNoncorrected = (Vector2)(rotationQuat * direction).normalized;
                 float lineLength = (p2 - p1).magnitude;
-                float lineCenterNormalMultiplier1 = halfLineThicknsess / Vector2.Dot(normalNoncorrected, p1MeshVec);
+                float lineCenterNormalMultiplier1 = halfLineThickness / Vector2.Dot(normalNoncorrected, p1MeshVec);
                 if (lineCenterNormalMultiplier1 > lineThickness || lineCenterNormalMultiplier1 < -lineThickness)
                 {
-                    lineCenterNormalMultiplier1 = halfLineThicknsess;
+                    lineCenterNormalMultiplier1 = halfLineThickness;
                     p1MeshVec = normalNoncorrected;
                 }
-                float lineCenterNormalMultiplier2 = halfLineThicknsess / Vector2.Dot(normalNoncorrected, p2MeshVec);
+                float lineCenterNormalMultiplier2 = halfLineThickness / Vector2.Dot(normalNoncorrected, p2MeshVec);
                 if (lineCenterNormalMultiplier2 > lineThickness || lineCenterNormalMultiplier2 < -lineThickness)
                 {
-                    lineCenterNormalMultiplier2 = halfLineThicknsess;
+                    lineCenterNormalMultiplier2 = halfLineThickness;
                     p2MeshVec = normalNoncorrected;
                 }
 

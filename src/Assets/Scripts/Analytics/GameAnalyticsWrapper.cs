@@ -10,14 +10,14 @@ public static class GameAnalyticsWrapper
     private const string GaItemTypeDiamondPack = "DiamondPack";
     private const string GaItemTypeTheme = "Theme";
     private const string GaItemTypeHint = "Hint";
-    private const string GaItemTypeOhers = "Other";
+    private const string GaItemTypeOthers = "Other";
 
     public static void SendPurchaseEvent(string productName, string className, ProductMetadata metaData)
     {
         int amount = (int)(metaData.localizedPrice * 100); //cent
         if(productName == "remove_ads")
         {
-            GameAnalytics.NewBusinessEvent(metaData.isoCurrencyCode, amount, GaItemTypeOhers, productName, className);
+            GameAnalytics.NewBusinessEvent(metaData.isoCurrencyCode, amount, GaItemTypeOthers, productName, className);
         }
         else
         {
@@ -46,7 +46,7 @@ public static class GameAnalyticsWrapper
 
     public static void SendThemeBuyEvent(GameTheme theme)
     {
-        GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, GaCurrency, (int)theme.price, GaItemTypeTheme, theme.themeName);
+        GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, GaCurrency, theme.price, GaItemTypeTheme, theme.themeName);
     }
 
     public static void SendHintBuyEvent(string hintPackName, int priceInDiamonds)

@@ -77,19 +77,19 @@ public static class LevelSerializer
             }
         }
 
-        ShapeTransformController[] shapeTransformControllerControllers = Object.FindObjectsOfType<ShapeTransformController>();
-        for (int i = 0; i < shapeTransformControllerControllers.Length; i++)
+        ShapeTransformController[] controllers = Object.FindObjectsOfType<ShapeTransformController>();
+        for (int i = 0; i < controllers.Length; i++)
         {
-            ShapeTransformControllerHint shapeControllerHint = shapeTransformControllerControllers[i].GetComponent<ShapeTransformControllerHint>();
-            ShapeTransformControllerData shapeController = new ShapeTransformControllerData
+            ShapeTransformControllerHint shapeControllerHint = controllers[i].GetComponent<ShapeTransformControllerHint>();
+            ShapeTransformControllerData controllerData = new ShapeTransformControllerData
             {
                 position = new Pos2
                 {
-                    x = shapeTransformControllerControllers[i].transform.position.x,
-                    y = shapeTransformControllerControllers[i].transform.position.y
+                    x = controllers[i].transform.position.x,
+                    y = controllers[i].transform.position.y
                 },
-                shapeId = GetShapeTransformControllerShapeId(shapeTransformControllerControllers[i], shapeIdMap),
-                type = (int)shapeTransformControllerControllers[i].type,
+                shapeId = GetShapeTransformControllerShapeId(controllers[i], shapeIdMap),
+                type = (int)controllers[i].type,
                 requiredPos = new Pos2
                 {
                     x = shapeControllerHint.requiredPos.x,
@@ -98,7 +98,7 @@ public static class LevelSerializer
                 requiredScale = shapeControllerHint.requiredScale,
                 requiredRotation = shapeControllerHint.requiredRotation
             };
-            shapeTransformControllers.Add(shapeController);
+            shapeTransformControllers.Add(controllerData);
         }
 
         LevelData data = new LevelData

@@ -75,12 +75,12 @@ public class ScrollCamera : UnitySingleton<ScrollCamera>  {
             transform.SetY(ClampY(newYPos));
 
             // Update drag speed
-            float speedY = GetMousePosInCameraSpace().y;
-            float dy = speedY - dragSamplePosY;
+            float mousePosY = GetMousePosInCameraSpace().y;
+            float dy = mousePosY - dragSamplePosY;
             float time = (Time.deltaTime + 1);
             float currentDragSpeed = 100 * dy / time;
             dragSpeed = Mathf.Lerp(dragSpeed, currentDragSpeed, 0.8f);
-            dragSamplePosY = speedY;
+            dragSamplePosY = mousePosY;
         }
         else if(Mathf.Abs(dragSpeed) > 0.1f)
         {

@@ -34,7 +34,7 @@ public static class ShapeGeneration
         for (int i = 0; i < numberOfPoints; i++)
         {
             var first = nodes[i];
-            var second = nodes[((i + 1) % numberOfPoints)];
+            var second = nodes[(i + 1) % numberOfPoints];
             shape.AddEdge(first, second);
         }
 
@@ -86,7 +86,7 @@ public static class ShapeGeneration
 
     public static Shape CreateSpiral(int numberOfRotation, int numberOfPoints)
     {
-        var rotDelta = 2 * Mathf.PI / (numberOfPoints);
+        var rotDelta = 2 * Mathf.PI / numberOfPoints;
         var rot = 0.0f;
 
         float lengthDelta = 1.0f / (numberOfPoints * numberOfRotation);
@@ -131,32 +131,32 @@ public static class ShapeGeneration
         float innerRadius = innerRadiusMultiplier * outerRadius;
 
         Shape shape = new Shape();
-        List<Node> nodesIn = new List<Node>();
-        List<Node> nodesOut = new List<Node>();
+        List<Node> outerNodes = new List<Node>();
+        List<Node> innerNodes = new List<Node>();
         for (int i = 0; i < numberOfPoints; i++)
         {
-            var posIn = (Vector2)(Quaternion.Euler(0, 0, rot) * Vector2.right);
-            posIn = posIn.normalized * outerRadius;
-            nodesIn.Add(shape.AddNode(posIn));
+            var outerPos = (Vector2)(Quaternion.Euler(0, 0, rot) * Vector2.right);
+            outerPos = outerPos.normalized * outerRadius;
+            outerNodes.Add(shape.AddNode(outerPos));
 
-            var posOut = (Vector2)(Quaternion.Euler(0, 0, rot + rotDelta / 2) * Vector2.right);
-            posOut = posOut.normalized * innerRadius;
-            nodesOut.Add(shape.AddNode(posOut));
+            var innerPos = (Vector2)(Quaternion.Euler(0, 0, rot + rotDelta / 2) * Vector2.right);
+            innerPos = innerPos.normalized * innerRadius;
+            innerNodes.Add(shape.AddNode(innerPos));
 
             rot += rotDelta;
         }
 
 
-        for (int i = 0; i < nodesIn.Count; i++)
+        for (int i = 0; i < outerNodes.Count; i++)
         {
             var ni = i - 1;
-            if (ni < (0))
+            if (ni < 0)
             {
-                ni = nodesOut.Count - 1;
+                ni = innerNodes.Count - 1;
             }
 
-            shape.AddEdge(nodesIn[i], nodesOut[ni]);
-            shape.AddEdge(nodesIn[i], nodesOut[i]);
+            shape.AddEdge(outerNodes[i], innerNodes[ni]);
+            shape.AddEdge(outerNodes[i], innerNodes[i]);
         }
 
         return shape;

@@ -172,8 +172,8 @@ public class ShapeTransformController : MonoBehaviour
 
     private void Rotate()
     {
-        float nRot = shapeTransform.rotation.eulerAngles.z;
-        shapeTransform.rotation = Quaternion.Euler(0, 0, (nRot + Time.fixedDeltaTime * RotationSpeed));
+        float angle = shapeTransform.rotation.eulerAngles.z;
+        shapeTransform.rotation = Quaternion.Euler(0, 0, (angle + Time.fixedDeltaTime * RotationSpeed));
     }
 
     private void Scale()

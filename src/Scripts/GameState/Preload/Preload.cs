@@ -46,8 +46,7 @@ public class Preload : MonoBehaviour
 			DataManager.Data.newInstall = false;
 		}
 
-		bool newInstall = DataManager.Data.newInstall;
-		ABTest.SetupTest(newInstall);
+		ABTest.SetupTest(DataManager.Data.newInstall);
 
 		DataManager.Data.newInstall = false;
 		DataManager.Save();
@@ -79,10 +78,10 @@ public class Preload : MonoBehaviour
 	{
 		if (DataManager.Data.numberOfDiamonds == -1)
 		{
-			int nGold = (DataManager.Data.lastLevel - 1) * 2;
-			nGold += CustomSceneManager.ChapterList.GetChapterWithLevelNo(DataManager.Data.lastLevel).chapterIdx * 4;
+			int nDiamonds = (DataManager.Data.lastLevel - 1) * 2;
+			nDiamonds += CustomSceneManager.ChapterList.GetChapterWithLevelNo(DataManager.Data.lastLevel).chapterIdx * 4;
 
-			DataManager.Data.numberOfDiamonds = nGold;
+			DataManager.Data.numberOfDiamonds = nDiamonds;
 			DataManager.Save();
 		}
 	}

@@ -14,19 +14,19 @@ public class LevelData
 	{
 		var levelCode = "fire_" + numberOfFires;
 
-		var hasKeepFire = false;
+		var hasNonFlammable = false;
 		var hasGeneratorFire = false;
 		var hasPingPong = false;
 		var hasScale = false;
 		foreach (var shape in shapes)
 		{
-			hasKeepFire = hasKeepFire || shape.nonFlammable;
+			hasNonFlammable = hasNonFlammable || shape.nonFlammable;
 			hasGeneratorFire = hasGeneratorFire || shape.generatorFlame;
 			hasPingPong = hasPingPong || shape.movementData.movementType == MovementData.MovementType.PingPong;
 			hasScale = hasScale || shape.movementData.movementType == MovementData.MovementType.Scale;
 		}
 
-		if (hasKeepFire)
+		if (hasNonFlammable)
 			levelCode += "_nf";
 		if (hasGeneratorFire)
 			levelCode += "_gf";

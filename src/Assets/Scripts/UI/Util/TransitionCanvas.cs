@@ -24,12 +24,12 @@ public class TransitionCanvas : MonoBehaviour
 
 	private void Start()
 	{
-		float val = 1f;
-		if (side == Side.Left) val = -1f;
+		float sideSign = 1f;
+		if (side == Side.Left) sideSign = -1f;
 
 		canvasTransform = transform as RectTransform;
-		containerTransform.offsetMin = val * canvasTransform.rect.width * Vector2.right;
-		containerTransform.offsetMax = val * canvasTransform.rect.width * Vector2.right;
+		containerTransform.offsetMin = sideSign * canvasTransform.rect.width * Vector2.right;
+		containerTransform.offsetMax = sideSign * canvasTransform.rect.width * Vector2.right;
 	}
 
 	IEnumerator DoSlide(float startVal, float endVal, float duration)
