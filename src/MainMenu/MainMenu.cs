@@ -92,7 +92,7 @@ public class MainMenu : MonoBehaviour
             TransitionInfo transitionInfo = new TransitionInfo(   TransitionInfo.Direction.LeftToRight,
                                                                   "MainMenu",
                                                                   "LevelMenu",
-                                                                  -1);
+                                                                  CustomSceneManager.UnassignedLevelNo);
             CustomSceneManager.DoTransition(transitionInfo);
         }
     }

@@ -76,7 +76,7 @@ namespace Ignis
             Line minLine = null;
             foreach (var line in lines)
             {
-                var p = (Vector2)DalMath.GetClosestPointOnLineSegment(pos, line.p1.Pos, line.p2.Pos);
+                var p = DalMath.GetClosestPointOnLineSegment(pos, line.p1.Pos, line.p2.Pos);
                 var dist = (pos - p).sqrMagnitude;
                 if (dist < minSqrDist)
                 {

@@ -8,7 +8,7 @@ public class LevelLoader : MonoBehaviour
 
     private void Awake()
     {
-        if (CustomSceneManager.CurrentLevel != -1)
+        if (CustomSceneManager.CurrentLevel != CustomSceneManager.UnassignedLevelNo)
         {
             var levelinfo = CustomSceneManager.LevelList.GetLevelInfo(CustomSceneManager.CurrentLevel);
 

@@ -61,7 +61,6 @@ public class ThemeContainer : MonoBehaviour
     private void Awake()
     {
         previewImage.material = new Material(previewImage.material);
-        var size = previewImage.rectTransform.sizeDelta;
     }
 
     private void UpdateState()

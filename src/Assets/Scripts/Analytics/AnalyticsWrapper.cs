@@ -222,7 +222,7 @@ public static class AnalyticsWrapper
         FacebookSendEvent(productName, fParameters);
 
         FacebookSendPurchaseEvent(productName, metaData.isoCurrencyCode, (float)metaData.localizedPrice);
-        AppsFlyerWrapper.SendInAppPurchaseEvent(productName, metaData.isoCurrencyCode + string.Empty, metaData.localizedPrice + string.Empty);
+        AppsFlyerWrapper.SendInAppPurchaseEvent(productName, metaData.isoCurrencyCode, metaData.localizedPrice + string.Empty);
         GameAnalyticsWrapper.SendPurchaseEvent(productName, className, metaData);
     }
 

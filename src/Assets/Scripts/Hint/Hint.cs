@@ -59,7 +59,7 @@ public class Hint : MonoBehaviour
     {
         WaitForFixedUpdate wait = new WaitForFixedUpdate();
 
-        while ((ShapeTransformControllerHint.NumberOfInCompleteHint != 0))
+        while (ShapeTransformControllerHint.NumberOfInCompleteHint != 0)
         {
             if (this == null)
                 yield break;

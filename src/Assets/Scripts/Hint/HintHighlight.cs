@@ -44,7 +44,7 @@ public class HintHighlight : MonoBehaviour
             float rot = rotationInter.InterpolatePingPong(nTime, counter);
             if(hintContainer != null)
                 hintContainer.rotation = Quaternion.Euler(0, 0, rot);
-            return this != null && (this.enabled);
+            return this != null && enabled;
         });
         if (hintContainer != null)
             hintContainer.rotation = Quaternion.Euler(0, 0, 0);

@@ -19,7 +19,7 @@ public class HintMenu : MonoBehaviour
     {
         if (DataManager.Data.WasHintUnlocked(CustomSceneManager.CurrentLevel))
         {
-            base.GetComponent<Popup>().Remove(() => { Pelnelin.DalEvent<Hint.EventShow>.Fire(); });
+            GetComponent<Popup>().Remove(() => { DalEvent<Hint.EventShow>.Fire(); });
         }
         else if (DataManager.Data.numberOfHints > 0)
         {
@@ -28,12 +28,12 @@ public class HintMenu : MonoBehaviour
             DataManager.Save();
             AnalyticsWrapper.SendShowHintUsed();
             UpdateHintNumber();
-            base.GetComponent<Popup>().Remove(() => { Pelnelin.DalEvent<Hint.EventShow>.Fire(); });
+            GetComponent<Popup>().Remove(() => { DalEvent<Hint.EventShow>.Fire(); });
         }
         else
         {
-            if (noMoreHintShake != null) { TweenExtensions.Complete(noMoreHintShake); }
-            noMoreHintShake = numberOfHintText.rectTransform.DOShakeAnchorPos(0.3f, 10, 10, 90, false, true);
+            if (noMoreHintShake != null) { noMoreHintShake.Complete(); }
+            noMoreHintShake = numberOfHintText.rectTransform.DOShakeAnchorPos(0.3f, 10);
         }
     }
 

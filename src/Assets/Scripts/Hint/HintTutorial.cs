@@ -57,7 +57,7 @@ public class HintTutorial : MonoBehaviour
             GameState.pauseCounter--;
             Destroy(this.gameObject);
             DataManager.Data.AddHint(2);
-            Pelnelin.DalEvent<HintHighlight.Highlight>.Fire();
+            DalEvent<HintHighlight.Highlight>.Fire();
             DataManager.Data.UnlockHint(CustomSceneManager.CurrentLevel);
             DataManager.Data.hintTutorialShowed = true;
             DataManager.Save();

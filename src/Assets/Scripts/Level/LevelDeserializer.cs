@@ -24,7 +24,7 @@ public static class LevelDeserializer
 
         for (int i = 0; i < levelData.hints.Length; i++)
         {
-            if (levelData.hints[i].condition != -1)
+            if (levelData.hints[i].condition != LevelSerializer.NoCondition)
             {
                 hints[i].condition = hintMap[levelData.hints[i].condition];
             }
@@ -65,7 +65,7 @@ public static class LevelDeserializer
 
         for (int i = 0; i < levelData.hints.Length; i++)
         {
-            if (levelData.hints[i].condition != -1)
+            if (levelData.hints[i].condition != LevelSerializer.NoCondition)
             {
                 hints[i].condition = hintMap[levelData.hints[i].condition];
             }
@@ -123,7 +123,7 @@ public static class LevelDeserializer
         hintCmp.startTime = data.startTime;
         hintCmp.endTime = data.endTime;
         hintCmp.fixScale = data.fixScale;
-        if (data.parentShapeId != -1)
+        if (data.parentShapeId != LevelSerializer.NoParent)
         {
             hint.transform.parent = shapeTransformMap[data.parentShapeId];
         }

@@ -70,7 +70,7 @@ public class PopupTracker: MonoBehaviour
 	void OnLevelComplete()
 	{
 		int levelNo = CustomSceneManager.CurrentLevel;
-		if (levelNo == 15)
+		if (levelNo == RateUsPopup.BeforeRateUsLevel)
 		{
 			showRateUs = true;
 		}

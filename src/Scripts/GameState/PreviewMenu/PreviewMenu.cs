@@ -28,8 +28,7 @@ public class PreviewMenu : MonoBehaviour
 
 		Instantiate(previewTheme.particleControllerPrefab);
 
-		bool unlocked = DataManager.Data.WasThemeUnlocked(previewTheme.id);
-		UpdateState(unlocked);
+		UpdateState(DataManager.Data.WasThemeUnlocked(previewTheme.id));
 
 		buyButton.onClick.AddListener(() =>
 		{

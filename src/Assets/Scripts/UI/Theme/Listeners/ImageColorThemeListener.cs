@@ -32,9 +32,7 @@ public class ImageColorThemeListener : ThemeListener<Image>
 
     protected override void UpdateTheme(Image t)
     {
-        Color c = GetColor();
-
-        t.color = c;
+        t.color = GetColor();
     }
 
     private Color GetColor()

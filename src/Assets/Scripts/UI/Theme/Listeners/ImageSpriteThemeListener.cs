@@ -18,9 +18,7 @@ public class ImageSpriteThemeListener : ThemeListener<Image>
     public Type type;
     protected override void UpdateTheme(Image t)
     {
-        Sprite s = GetSprite();
-
-        t.sprite = s;
+        t.sprite = GetSprite();
         if (type == Type.Fire)
         {
             t.SetNativeSize();

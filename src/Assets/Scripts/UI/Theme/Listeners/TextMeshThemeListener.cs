@@ -19,8 +19,7 @@ public class TextMeshThemeListener : ThemeListener<TextMeshProUGUI> {
     public Type type;
 
     protected override void UpdateTheme(TextMeshProUGUI t) {
-        Color newColor = GetColor();
-        t.color = newColor;
+        t.color = GetColor();
     }
 
     private Color GetColor()

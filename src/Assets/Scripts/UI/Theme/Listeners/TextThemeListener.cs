@@ -18,8 +18,7 @@ public class TextThemeListener : ThemeListener<Text> {
     public Type type;
 
     protected override void UpdateTheme(Text t) {
-        Color newColor = GetColor();
-        t.color = newColor;
+        t.color = GetColor();
     }
 
     private Color GetColor()

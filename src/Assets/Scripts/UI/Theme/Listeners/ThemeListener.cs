@@ -18,8 +18,7 @@ public abstract class ThemeListener<T> : MonoBehaviour where T: Component {
 
     void OnThemeChanged()
     {
-        T t = GetComponent<T>();
-        UpdateTheme(t);
+        UpdateTheme(GetComponent<T>());
     }
 
     protected abstract void UpdateTheme(T t); 
