@@ -15,7 +15,7 @@ public class PlayTests
 
     internal static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
-    static void Clear() => ShapeGroup.GetShapeGroup(0).shapeList.ForEach(s => Object.Destroy(s.gameObject));
+    static void Clear() => ShapeGroup.GetShapeGroup(ShapeGroup.Id.Default).shapeList.ForEach(s => Object.Destroy(s.gameObject));
 
     [Fact]
     public void TapsLightLinesUntilCompleteContinueOpensNext()
@@ -37,7 +37,7 @@ public class PlayTests
         Contains("level_completed", s);
         Contains("Message: LEVEL COMPLETE!", s);
         Equal(2, DataManager.Data.numberOfDiamonds);
-        Contains("\"lastLevel\":2", PlayerPrefs.GetString("Data"));
+        Contains("\"lastLevel\":2", PlayerPrefs.GetString(DataManager.PrefsKey));
         DoesNotContain("LEVEL COMPLETE", p.Do("wait 1\nscreen"));
         Contains("LevelNoText: 2", p.Do("wait 4\nclick ContinueButton\nwait 2\nscreen"));
     }
@@ -58,12 +58,12 @@ public class PlayTests
         Equal("LevelMenu", p.Scene);
     }
 
-    static ShapeTransformController Controller(int type, Transform shape, float x, float y)
+    static ShapeTransformController Controller(ShapeTransformController.Type type, Transform shape, float x, float y)
     {
         var c = Object.Instantiate(Resources.Load<GameObject>("ShapeTransformController")).GetComponent<ShapeTransformController>();
         c.transform.position = new Vector3(x, y);
         c.shapeTransform = shape;
-        c.type = (ShapeTransformController.Type)type;
+        c.type = type;
         return c;
     }
 
@@ -71,10 +71,10 @@ public class PlayTests
     public void ControllersMoveTurnScaleShapeUntilFirstFire()
     {
         var p = Open(3);
-        var shapes = ShapeGroup.GetShapeGroup(0).shapeList.Select(s => s.transform).OrderBy(t => t.position.y).ToArray();
-        var move = Controller(0, shapes[1], -1.5f, 1.6f);
-        var grow = Controller(1, shapes[0], 1.5f, -0.8f);
-        var turn = Controller(2, shapes[0], -1.5f, -0.8f);
+        var shapes = ShapeGroup.GetShapeGroup(ShapeGroup.Id.Default).shapeList.Select(s => s.transform).OrderBy(t => t.position.y).ToArray();
+        var move = Controller(ShapeTransformController.Type.Translate, shapes[1], -1.5f, 1.6f);
+        var grow = Controller(ShapeTransformController.Type.Scale, shapes[0], 1.5f, -0.8f);
+        var turn = Controller(ShapeTransformController.Type.Rotate, shapes[0], -1.5f, -0.8f);
         p.Do("wait 0.1\ndown -1.5 1.6\nmove -1 0.5\nwait 0.1");
         True((shapes[1].position - new Vector3(0.5f, 0.5f)).magnitude < 0.01f);
         p.Do("move -9 9\nwait 0.1\nup");

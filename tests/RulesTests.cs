@@ -19,7 +19,7 @@ public class RulesTests
         return ShapeGeneration.CreateShapeObject(new Vector2(x, y), s).GetComponent<ShapeBehaviour>();
     }
 
-    static void Light(float x, float y) => ShapeGroup.GetShapeGroup(0).GetClosestLine(new Vector2(x, y)).StartFire();
+    static void Light(float x, float y) => ShapeGroup.GetShapeGroup(ShapeGroup.Id.Default).GetClosestLine(new Vector2(x, y)).StartFire();
 
     [Fact]
     public void FireRunsAlongLinesSplitsAtJointsFreesBurntPoints()
@@ -85,7 +85,7 @@ public class RulesTests
 
         p = PlayTests.Open(4);
         level = Level.Instance;
-        ShapeGroup.GetShapeGroup(0).shapeList.Find(s => s.nonFlammable).transform.position = new Vector3(0f, -2.5f);
+        ShapeGroup.GetShapeGroup(ShapeGroup.Id.Default).shapeList.Find(s => s.nonFlammable).transform.position = new Vector3(0f, -2.5f);
         PlayTests.Find<FireManager>().numberOfFires = 2;
         p.Do("tap 0 -0.2\nwait 3");
         True(level == null && CustomSceneManager.CurrentLevel == 4);
@@ -97,9 +97,9 @@ public class RulesTests
         System.Func<int, int, int> lcm = MovementsPeriodController.CalculateLCM;
         True(lcm(4, 6) == 12 && lcm(2, 4) == 4 && lcm(3, 7) == 21);
 
-        var d = new LevelData { numberOfFires = 2, shapes = new[] { Shape(false, false, 0) } };
+        var d = new LevelData { numberOfFires = 2, shapes = new[] { Shape(false, false, MovementData.MovementType.None) } };
         Equal("fire_2", d.GetLevelCode());
-        d.shapes = new[] { Shape(true, false, 2), Shape(false, true, 1) };
+        d.shapes = new[] { Shape(true, false, MovementData.MovementType.Scale), Shape(false, true, MovementData.MovementType.PingPong) };
         Equal("fire_2_nf_gf_mp_ms", d.GetLevelCode());
 
         var list = ScriptableObject.CreateInstance<ChapterList>();
@@ -110,6 +110,6 @@ public class RulesTests
         True(c.GetNumberOfCompletedLevels(3) == 0 && c.GetNumberOfCompletedLevels(12) == 3 && c.GetNumberOfCompletedLevels(40) == 7);
     }
 
-    static ShapeData Shape(bool nf, bool gf, int m) =>
-        new ShapeData { nonFlammable = nf, generatorFlame = gf, movementData = new MovementData { movementType = (MovementData.MovementType)m } };
+    static ShapeData Shape(bool nf, bool gf, MovementData.MovementType m) =>
+        new ShapeData { nonFlammable = nf, generatorFlame = gf, movementData = new MovementData { movementType = m } };
 }

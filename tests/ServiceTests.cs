@@ -49,7 +49,7 @@ public class ServiceTests
         Assert.True(Object.FindObjectOfType<LoadingPopup>() == null);
         TestStore.PayNextPurchase = TestStore.AcceptReceipts = true;
         string log = p.Do("click RemoveAdsButton\nscreen");
-        Assert.Contains("\"adsRemoved\":true", PlayerPrefs.GetString("Data"));
+        Assert.Contains("\"adsRemoved\":true", PlayerPrefs.GetString(DataManager.PrefsKey));
         Assert.Contains("AMR hideBanner", log);
         Assert.Contains("remove_ads {class_name=MainMenuButtons", log);
         Assert.DoesNotContain("[button] RemoveAdsButton", log);
@@ -118,10 +118,10 @@ public class ServiceTests
         var p = Level(6);
         Fourth(p, Restart);
         string log = p.Log.ToString();
-        string g = ABTest.Group, c = "{data_version=4, day=0, ", f = "first_open_date=" + Pelnelin.DalDay.GetFirstOpenDate() + ", group=" + g;
-        Assert.Contains("Analytics: ab_test_" + g + " " + c + f + ", sn=1}", log);
-        Assert.Contains("Analytics: inter " + c + f + ", level_index=6, sn=", log);
-        Assert.Contains("LogAppEvent: inter " + c + "fb_level=6, " + f + "}", log);
+        string g = ABTest.Group, common = "{data_version=4, day=0, ", firstOpen = "first_open_date=" + Pelnelin.DalDay.GetFirstOpenDate() + ", group=" + g;
+        Assert.Contains("Analytics: ab_test_" + g + " " + common + firstOpen + ", sn=1}", log);
+        Assert.Contains("Analytics: inter " + common + firstOpen + ", level_index=6, sn=", log);
+        Assert.Contains("LogAppEvent: inter " + common + "fb_level=6, " + firstOpen + "}", log);
         Assert.Contains("DesignEvent: inter 1", log);
         Assert.Contains("trackRichEvent: inter {}", log);
         var sn = Regex.Matches(log, @"sn=(\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToList();
@@ -167,14 +167,14 @@ public class ServiceTests
         var p = new Play().ToMainMenu();
         AudioSource effects = SoundManager.Instance.effectsAudioSource, music = SoundManager.Instance.backgroundAudioSource;
         p.Do("click SoundButton\nclick MusicButton\npause");
-        Assert.Contains("\"soundOn\":false,\"musicOn\":false", PlayerPrefs.GetString("Data"));
+        Assert.Contains("\"soundOn\":false,\"musicOn\":false", PlayerPrefs.GetString(DataManager.PrefsKey));
         Assert.Equal("Art/SoundOff", GameObject.Find("SoundButton").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.False(DataManager.Data.soundOn || DataManager.Data.musicOn || music.isPlaying);
         int shots = effects.OneShotCount;
         p.Do("click SoundButton\nclick MusicButton");
         Assert.Equal((true, shots + 1), (music.isPlaying, effects.OneShotCount));
         p.Do("quit");
-        Assert.Contains("\"soundOn\":true,\"musicOn\":true", PlayerPrefs.GetString("Data"));
+        Assert.Contains("\"soundOn\":true,\"musicOn\":true", PlayerPrefs.GetString(DataManager.PrefsKey));
         Level(1).Do("tap 0 0\nwait 2");
         Assert.Equal("1.05 1.1", string.Join(" ", Object.FindObjectsOfType<SoundEffectController>()
             .Where(s => s.increaseCounterBy > 0).Select(s => s.GetComponent<AudioSource>().pitch)));

@@ -9,10 +9,10 @@ using static Xunit.Assert;
 
 public class ToolTests
 {
-    public class Cap : MonoBehaviour
+    public class RenderCapture : MonoBehaviour
     {
-        public RenderTexture d;
-        void OnRenderImage(RenderTexture s, RenderTexture e) { d = e; }
+        public RenderTexture destination;
+        void OnRenderImage(RenderTexture source, RenderTexture destination) { this.destination = destination; }
     }
 
     static T Make<T>(Action<T> set, GameObject go = null) where T : Component
@@ -40,8 +40,8 @@ public class ToolTests
     public void LevelRoundTrip()
     {
         new Play().ToMainMenu().Do("tap 0 -0.5\nwait 5");
-        var g = FindObjectOfType<Hint>();
-        g.transform.parent = FindObjectOfType<ShapeBehaviour>().transform;
+        var hint = FindObjectOfType<Hint>();
+        hint.transform.parent = FindObjectOfType<ShapeBehaviour>().transform;
         var a = CreateShapeObject(new Vector2(1, 2), CreateCircle(6));
         Sb(a).generatorFlame = true;
         a.AddComponent<PingPongMovement>().distance = 1.5f;
@@ -49,18 +49,18 @@ public class ToolTests
         b.transform.localScale = new Vector3(0.8f, 0.8f, 1);
         Sb(b).nonFlammable = true;
         b.AddComponent<ScaleMovement>().endScale = 1.2f;
-        Instantiate(g, a.transform).condition = g;
+        Instantiate(hint, a.transform).condition = hint;
         var c = Instantiate(Resources.Load<GameObject>("ShapeTransformController"));
         c.GetComponent<ShapeTransformController>().shapeTransform = b.transform;
-        var d = LevelSerializer.SerializeLevel();
-        Equal("fire_1_nf_gf_mp_ms", d.GetLevelCode());
-        d.GetLevelInfo(out bool nf, out bool gf, out bool mp, out bool ms);
+        var levelData = LevelSerializer.SerializeLevel();
+        Equal("fire_1_nf_gf_mp_ms", levelData.GetLevelCode());
+        levelData.GetLevelInfo(out bool nf, out bool gf, out bool mp, out bool ms);
         True(nf && gf && mp && ms);
-        string json = JsonUtility.ToJson(d);
+        string json = JsonUtility.ToJson(levelData);
         Matches("scale\":0.8.*parentShapeId\":1,\"condition\":0.*shapeId\":2", json);
         foreach (var x in FindObjectsOfType<ShapeBehaviour>()) DestroyImmediate(x.gameObject);
         DestroyImmediate(c);
-        LevelDeserializer.DeserializeLevel(d);
+        LevelDeserializer.DeserializeLevel(levelData);
         Equal(json, JsonUtility.ToJson(LevelSerializer.SerializeLevel()));
     }
 
@@ -97,13 +97,13 @@ public class ToolTests
         Sb(t).secondaryLine = true;
         t.AddComponent<ShapeTest>();
         var go = CreateShapeObject(new Vector2(2, 3), CreateRectangular(2, 1));
-        var v = Make<PreviewShape>(s => { s.burn = true; s.burnPos = new Vector2(2, 3.5f); }, go);
+        var preview = Make<PreviewShape>(s => { s.burn = true; s.burnPos = new Vector2(2, 3.5f); }, go);
         Host.Frame();
         Equal(new[] { 84, 48, 0, 0, 0, 0 }, LineDrawer.Instance.GetComponentsInChildren<MeshFilter>().Select(f => f.mesh.triangles.Length));
         FindObjectOfType<FireManager>().numberOfFires = 2;
         Make<ParticleTest>(s => (s.fakeInputPoint = new GameObject().transform).position = new Vector2(-2, 3.5f)).sendFakeInput = false;
         Until(() => Sb(go).NumberOfBurningPoints > 0);
-        True(Vector2.Distance(go.transform.TransformPoint(Sb(go).burningPoints.First.Value.Pos), v.burnPos) < 0.01f);
+        True(Vector2.Distance(go.transform.TransformPoint(Sb(go).burningPoints.First.Value.Pos), preview.burnPos) < 0.01f);
         Until(() => !Sb(t));
         Until(() => !Sb(go));
         Until(() => Sb(t) && Sb(go));
@@ -128,11 +128,11 @@ public class ToolTests
         Host.Run(0.8f);
         Equal("0 5", img.fillAmount + " " + tmp.maxVisibleCharacters);
         True(ui.material.GetFloat("_Threshold") <= 0);
-        var cap = Camera.main.gameObject.AddComponent<Cap>();
+        var cap = Camera.main.gameObject.AddComponent<RenderCapture>();
         cap.gameObject.AddComponent<PostProcessingBlur>().numberOfIterations = 2;
         var path = Make<PathTest>(s => s.curve = new AnimationCurve(new Keyframe(0, 1)));
         p.Do("key G");
-        Equal("1 1", cap.d.blitCount + " " + cap.d.lastBlitPass);
+        Equal("1 1", cap.destination.blitCount + " " + cap.destination.lastBlitPass);
         InRange(path.curve.keys[0].value, 0, 0.5f);
         var mover = new GameObject().AddComponent<TestMovement>().transform;
         foreach (float x in new[] { -2, 0, 2 })
@@ -143,11 +143,11 @@ public class ToolTests
         p.Do("key Escape\nwait 3");
         False(FindObjectOfType<VerticalLayoutGroup>().enabled);
         DataManager.Data.lastLevel = 4;
-        var u = new GameObject().AddComponent<LineRenderer>();
-        var k = new GameObject().AddComponent<LineRenderer>();
-        Make<LevelMenuLines>(l => { l.unlockedLevelLines = u; l.lockedLevelLines = k; });
-        Equal(4, u.positionCount);
-        Equal(FindObjectsOfType<LevelButton>().Length - 3, k.positionCount);
+        var unlockedLines = new GameObject().AddComponent<LineRenderer>();
+        var lockedLines = new GameObject().AddComponent<LineRenderer>();
+        Make<LevelMenuLines>(l => { l.unlockedLevelLines = unlockedLines; l.lockedLevelLines = lockedLines; });
+        Equal(4, unlockedLines.positionCount);
+        Equal(FindObjectsOfType<LevelButton>().Length - 3, lockedLines.positionCount);
         var cam = Camera.main.transform;
         float y = GameObject.Find("4").transform.position.y;
         Make<ScrollCamera>(s => { s.lowerYBound = -1e4f; s.upperYBound = y + 4; }, cam.gameObject);

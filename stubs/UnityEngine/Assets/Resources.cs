@@ -42,9 +42,8 @@ namespace UnityEngine
 
         // The asset at path (cached: the same path gives the same object). A prefab asked for as a component type
         // gives that component of its root.
-        public static Object Load(string path, Type systemTypeInstance)
+        public static Object Load(string path, Type type)
         {
-            Type type = systemTypeInstance;
             path = path.Replace('\\', '/').Trim('/');
             Object asset = LoadFile(path);
             if (!(asset is null))
