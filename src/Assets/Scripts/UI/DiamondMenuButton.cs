@@ -76,7 +76,7 @@ public class DiamondMenuButton : MonoBehaviour
     {
         if (tween != null)
         {
-            TweenExtensions.Complete(tween);
+            tween.Complete();
             tween = null;
         }
     }
