@@ -44,7 +44,7 @@ public class HintTests
         Assert.Contains("NumberOfHints: 1", p.Do("click HintButton\nwait 1\nscreen"));
         p.Do("click UseHintButton\nwait 1");
         Assert.Equal(0, D.numberOfHints);
-        Assert.Contains("\"unlockedHints\":[2]", PlayerPrefs.GetString(DataManager.PrefsKey));
+        Assert.Contains("\"unlockedHints\":[2]", MenuTests.Saved);
         Assert.True(Center(0));
         p.Do("tap 0 -0.3\nwait 1");
         Assert.True(H(0).Done);
@@ -139,7 +139,7 @@ public class HintTests
         Assert.DoesNotContain("ThanksButton", p.Do("screen"));
         Assert.Contains("ThanksButton", p.Do("wait 1\nscreen"));
         p.Do("click ThanksButton\nwait 1");
-        Assert.Contains("\"numberOfHints\":2,\"hintTutorialShowed\":true,\"unlockedHints\":[3]", PlayerPrefs.GetString(DataManager.PrefsKey));
+        Assert.Contains("\"numberOfHints\":2,\"hintTutorialShowed\":true,\"unlockedHints\":[3]", MenuTests.Saved);
         Assert.False(GameState.Paused);
         Assert.DoesNotContain("TutorialHintButton", p.Do("click RestartButton\nwait 2\nscreen"));
         Assert.True(Center(0));

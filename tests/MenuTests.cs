@@ -10,7 +10,7 @@ public class MenuTests
 {
     static int Diamonds => DataManager.Data.numberOfDiamonds;
     static GameTheme Theme => GameThemeManager.Theme;
-    static string Saved => PlayerPrefs.GetString(DataManager.PrefsKey);
+    internal static string Saved => PlayerPrefs.GetString(DataManager.PrefsKey);
     static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     // Opens the calendar and burns the day's gift shape.

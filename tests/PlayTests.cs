@@ -37,7 +37,7 @@ public class PlayTests
         Contains("level_completed", s);
         Contains("Message: LEVEL COMPLETE!", s);
         Equal(2, DataManager.Data.numberOfDiamonds);
-        Contains("\"lastLevel\":2", PlayerPrefs.GetString(DataManager.PrefsKey));
+        Contains("\"lastLevel\":2", MenuTests.Saved);
         DoesNotContain("LEVEL COMPLETE", p.Do("wait 1\nscreen"));
         Contains("LevelNoText: 2", p.Do("wait 4\nclick ContinueButton\nwait 2\nscreen"));
     }

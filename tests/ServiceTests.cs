@@ -49,7 +49,7 @@ public class ServiceTests
         Assert.True(Object.FindObjectOfType<LoadingPopup>() == null);
         TestStore.PayNextPurchase = TestStore.AcceptReceipts = true;
         string log = p.Do("click RemoveAdsButton\nscreen");
-        Assert.Contains("\"adsRemoved\":true", PlayerPrefs.GetString(DataManager.PrefsKey));
+        Assert.Contains("\"adsRemoved\":true", MenuTests.Saved);
         Assert.Contains("AMR hideBanner", log);
         Assert.Contains("remove_ads {class_name=MainMenuButtons", log);
         Assert.DoesNotContain("[button] RemoveAdsButton", log);
@@ -167,14 +167,14 @@ public class ServiceTests
         var p = new Play().ToMainMenu();
         AudioSource effects = SoundManager.Instance.effectsAudioSource, music = SoundManager.Instance.backgroundAudioSource;
         p.Do("click SoundButton\nclick MusicButton\npause");
-        Assert.Contains("\"soundOn\":false,\"musicOn\":false", PlayerPrefs.GetString(DataManager.PrefsKey));
+        Assert.Contains("\"soundOn\":false,\"musicOn\":false", MenuTests.Saved);
         Assert.Equal("Art/SoundOff", GameObject.Find("SoundButton").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.False(DataManager.Data.soundOn || DataManager.Data.musicOn || music.isPlaying);
         int shots = effects.OneShotCount;
         p.Do("click SoundButton\nclick MusicButton");
         Assert.Equal((true, shots + 1), (music.isPlaying, effects.OneShotCount));
         p.Do("quit");
-        Assert.Contains("\"soundOn\":true,\"musicOn\":true", PlayerPrefs.GetString(DataManager.PrefsKey));
+        Assert.Contains("\"soundOn\":true,\"musicOn\":true", MenuTests.Saved);
         Level(1).Do("tap 0 0\nwait 2");
         Assert.Equal("1.05 1.1", string.Join(" ", Object.FindObjectsOfType<SoundEffectController>()
             .Where(s => s.increaseCounterBy > 0).Select(s => s.GetComponent<AudioSource>().pitch)));
